@@ -1,0 +1,8 @@
+namespace CimSyntaxGen
+{
+    public interface JsonBase
+    {
+        string GetName();
+        string AsString();
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+
+namespace CimSyntaxGen
+{
+    class KeyValuePair
+    {
+    }
+
+}
