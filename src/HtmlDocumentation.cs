@@ -89,7 +89,7 @@ namespace CimSyntaxGen
 				}
 				
 				// copy sheet DocHtmlHeader.txt as tampon for the output
-				File.Copy(Environment.GetEnvironmentVariable("APPDATA")+ "\\Daltatia\\CimSyntaxGen\\Ressources" + "\\DocHtmlHeader.txt",nomfichier,true);                                               
+				File.Copy(Environment.GetEnvironmentVariable("APPDATA")+ Constants.CIMSYNTAXGEN_RES_PATH + "\\DocHtmlHeader.txt",nomfichier,true);                                               
 				docfile = File.AppendText(nomfichier);
 				
 				// set the name of the rep for images to package_image

@@ -74,7 +74,7 @@ namespace CimSyntaxGen
             // si mode docummentation on demande le nom du fichier
             nomfichier = RDFutilitaires.SelectFile("html");
            }
-          System.IO.File.Copy(System.Environment.GetEnvironmentVariable("APPDATA") + "\\Daltatia\\CimSyntaxGen\\Ressources" + "\\DocHtmlIECHeader.txt", nomfichier, true);
+          System.IO.File.Copy(System.Environment.GetEnvironmentVariable("APPDATA") + Constants.CIMSYNTAXGEN_RES_PATH + "\\DocHtmlIECHeader.txt", nomfichier, true);
           docfile = System.IO.File.AppendText(nomfichier);
           string[] nomgen = System.IO.Path.GetFileName(nomfichier).Split('.');
 

@@ -1697,7 +1697,7 @@ namespace CimSyntaxGen
         {
             Element result = elem;
             string parentguid = RDFutilitaires.getEltParentGuid(elem);
-            Main.Repo.GetElementByGuid(parentguid);
+            result = Main.Repo.GetElementByGuid(parentguid) ?? elem;
             return result;
         }
 

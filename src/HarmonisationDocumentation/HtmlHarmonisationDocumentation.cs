@@ -81,7 +81,7 @@ namespace CimSyntaxGen
 
                 nomfichier  =  RDFutilitaires.SelectFile("html");
                 string appDataFolder = System.Environment.GetEnvironmentVariable("APPDATA");
-                string parama = appDataFolder + "\\Daltatia\\CimSyntaxGen\\Ressources";
+                string parama = appDataFolder + Constants.CIMSYNTAXGEN_RES_PATH;
                 File.Copy(parama + "\\DocHtmlIECHeader.txt", nomfichier, true);
 
                 docfile = File.AppendText(nomfichier);

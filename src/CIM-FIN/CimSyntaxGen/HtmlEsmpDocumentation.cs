@@ -113,7 +113,7 @@ namespace CimSyntaxGen
 					{
 						this.nomfichier = RDFutilitaires.SelectFile("html");
 					}
-					File.Copy(Environment.GetEnvironmentVariable("APPDATA") + "\\Daltatia\\CimSyntaxGen\\Ressources" + "\\DocHtmlEsmpHeader.txt", this.nomfichier, true);
+					File.Copy(Environment.GetEnvironmentVariable("APPDATA") + Constants.CIMSYNTAXGEN_RES_PATH + "\\DocHtmlEsmpHeader.txt", this.nomfichier, true);
 					this.docfile = File.AppendText(this.nomfichier);
 					string[] lib = Path.GetFileName(this.nomfichier).Split('.');
 					this.nomrepimages = Path.GetDirectoryName(this.nomfichier) + "\\" + lib[0]+"_images";

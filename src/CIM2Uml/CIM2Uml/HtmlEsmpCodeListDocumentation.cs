@@ -39,7 +39,7 @@ namespace CimSyntaxGen
             try
             {
                 nomfichier = repertoire + @"\entso-e-codelist.html";
-                File.Copy(Environment.GetEnvironmentVariable("APPDATA") + @"\Zamiren\CimSyntaxGen\Ressources"+ @"\DocHtmlEsmpHeader.txt", nomfichier, true);
+                File.Copy(Environment.GetEnvironmentVariable("APPDATA") + Constants.CIMSYNTAXGEN_RES_PATH+ @"\DocHtmlEsmpHeader.txt", nomfichier, true);
                 docfile = File.AppendText(nomfichier);
                 String[] gg = Path.GetFileName(nomfichier).Split(new char[] { '.' });
                 nomrepimages = Path.GetDirectoryName(nomfichier) + @"\" + gg[0] + @"_images";
