@@ -8,7 +8,7 @@ public static class Model
 {
     public static Element Class(Package pack, string name, string stereotype)
     {
-        Element e = (Element)pack.Elements.AddNew(name, stereotype == "enumeration" ? "Enumeration" : "Class");
+        Element e = (Element)pack.Elements.AddNew(name, "Class");
         e.Stereotype = stereotype;
         e.Update();
         return e;
