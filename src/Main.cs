@@ -52,6 +52,7 @@ namespace CimSyntaxGen
         public void EA_MenuClick(Repository repository, string location, string menuName, string itemName)
         {
             Repo = repository;
+            CIMSchemaGenerator.Repos = repository;
             IndStereos = new Dictionary<string, Dictionary<string, bool>>();
             string userdir = FileManager.GetUserDirPath();
             Directory.CreateDirectory(userdir);
