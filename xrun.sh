@@ -11,8 +11,9 @@ mkdir -p "$(dirname "$SAVE_AS")"
 (
   while true; do
     for w in $(xdotool search --onlyvisible --name '^Save As$' 2>/dev/null); do
-      xdotool windowfocus --sync "$w"; sleep 0.3
-      xdotool type --delay 10 "$SAVE_AS"; xdotool key Return
+      xdotool windowfocus --sync "$w"; sleep 0.5
+      xdotool key ctrl+a; xdotool type --delay 10 "$SAVE_AS"; xdotool key Return
+      sleep 1
     done
     for ok in $(xdotool search --onlyvisible --name '^OK$' 2>/dev/null); do
       xdotool mousemove --window "$ok" 10 10 click 1
