@@ -29,7 +29,7 @@ namespace CimSyntaxGen
 
         private XmlDocument Load()
         {
-            XmlDocument doc = new XmlDocument();
+            XmlDocument doc = new XmlDocument { PreserveWhitespace = true };
             doc.Load(GetParametersPath());
             return doc;
         }
