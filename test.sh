@@ -5,4 +5,10 @@ cd "$(dirname "$0")"
 dotnet build example/Example.csproj
 export MONO_IOMAP=all
 export SAVE_AS="$PWD/out/saved.html"
-./xrun.sh dotnet test tests/CimSyntaxGen.Tests.csproj
+mkdir -p out
+set +e
+./xrun.sh dotnet test tests/CimSyntaxGen.Tests.csproj | tee out/test.log
+rc=${PIPESTATUS[0]}
+# the plain closing line: N passed, N failed
+sed -n 's/.*Failed: *\([0-9]*\), Passed: *\([0-9]*\).*/\2 passed, \1 failed/p' out/test.log | tail -1
+exit $rc
