@@ -11,16 +11,11 @@ namespace CimSyntaxGen
 
         public CreateProfile(Repository repo, Package package)
         {
-            ConstantDefinition CD = new ConstantDefinition();
             Package parent = package.ParentID == 0 ? package : repo.GetPackageByID(package.ParentID);
             profpack = (Package)parent.Packages.AddNew(package.Name + "Profile", "Package");
             profpack.Update();
             parent.Packages.Refresh();
-            Connector dependency = (Connector)profpack.Element.Connectors.AddNew("", "Dependency");
-            dependency.Stereotype = CD.GetIsBasedOnStereotype();
-            dependency.StereotypeEx = CD.GetIsBasedOnStereotype();
-            dependency.SupplierID = package.Element.ElementID;
-            dependency.Update();
+            WithIBODependency.AddIsBasedOn(profpack.Element, package.Element);
         }
     }
 
@@ -38,13 +33,22 @@ namespace CimSyntaxGen
                 {
                     Element ibo = repo.GetElementByGuid(RDFutilitaires.getParentGuid(elt));
                     if ((ibo == null) || HasDependency(elt, ibo, CD)) continue;
-                    Connector dependency = (Connector)elt.Connectors.AddNew("", "Dependency");
-                    dependency.Stereotype = CD.GetIsBasedOnStereotype();
-                    dependency.StereotypeEx = CD.GetIsBasedOnStereotype();
-                    dependency.SupplierID = ibo.ElementID;
-                    dependency.Update();
+                    AddIsBasedOn(elt, ibo);
                 }
             }
+        }
+
+        /// <summary>
+        /// adds an IsBasedOn dependency from client to supplier
+        /// </summary>
+        public static void AddIsBasedOn(Element client, Element supplier)
+        {
+            string isbasedon = new ConstantDefinition().GetIsBasedOnStereotype();
+            Connector dependency = (Connector)client.Connectors.AddNew("", "Dependency");
+            dependency.Stereotype = isbasedon;
+            dependency.StereotypeEx = isbasedon;
+            dependency.SupplierID = supplier.ElementID;
+            dependency.Update();
         }
 
         private static bool HasDependency(Element elt, Element ibo, ConstantDefinition CD)
