@@ -34,6 +34,10 @@ public class HtmlEsmpDocumentationTests
         Element point = Model.Class(profile, "Point", "Compound");
         Model.Based(point, cimPoint);
         Model.Attribute(point, "position", "String").ClassifierID = str.ElementID;
+        Model.Attribute(point, "town", "TownDetail").ClassifierID = Model.Class(profile, "TownDetail", "Compound").ElementID;
+        Element identified = Model.Class(profile, "IdentifiedObject", "");
+        identified.Abstract = "1";
+        Model.Attribute(identified, "mRID", "String").ClassifierID = str.ElementID;
         Element kind = Model.Class(profile, "BusinessKind", "enumeration");
         Model.Based(kind, cimKind);
         ((AttributeTag)Model.Attribute(kind, "production", "").TaggedValues.AddNew("code", "A01")).Update();
@@ -78,11 +82,15 @@ public class HtmlEsmpDocumentationTests
         Assert.Contains("<p class=\"name\" id=\"Document.Periods\">Period</p>", page);
         Assert.Contains(" Association Based On : <br/>\nCore::Document.Document[0..*]<br/>\n\t\t-----<br/>\nCore::Period.Periods[0..*]", page);
         Assert.Contains("<h1>Compound types</h1>\n<h4>Point compound</h4>", page);
+        Assert.Contains("<h4>TownDetail compound</h4>", page);
+        int abstracts = page.IndexOf("<h1>Abstract Classes</h1>");
+        Assert.Contains("Attribute name / type", page.Substring(abstracts, page.IndexOf("<h1>Compound types</h1>") - abstracts));
         Assert.Contains("<h4>ActivePower datatype</h4>", page);
         Assert.Contains("<p class=\"mytable-cell\">inv: self->maxLength(10)</p>", page);
         Assert.Contains("<p class=\"mytable-cell\">Constant</p>", page);
         Assert.Contains("<p class=\"mytable-cell\">MAW</p>", page);
         Assert.Contains("<h4 class=\"enumerated\">BusinessKind enumeration</h4>", page);
+        Assert.Contains("used for the Schedule is as follows:", page);
         Assert.Contains("<p class=\"name\">production</p>\n</td>\n<td>\n<p class=\"cardinality\"> A01 </p>", page);
         Assert.Contains("<p class=\"cardinality\"> A02 </p>", page);
 

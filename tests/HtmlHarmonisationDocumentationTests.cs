@@ -56,8 +56,8 @@ public class HtmlHarmonisationDocumentationTests
         Assert.DoesNotContain("Mappings of  IEC61850", page);
         string breakerTable = Table(page, "Mappings of  CIM::Breaker");
         Assert.Contains("(61850) XCBR\n </td>\n<td class=\"type\">\nBreaker.open=XCBR.Pos\n<br/>\nBreaker.name=XCBR.name\n<br/>\n </td>\n<td class=\"type\">\na circuit breaker", breakerTable);
-        // the mapping Breaker inherits from Switch
-        Assert.Contains("Switch.open=XSWI.Pos", breakerTable);
+        // the mapping Breaker inherits from Switch, its ends in their places
+        Assert.Contains("Switch\n</td>\n<td class=\"type\">\n(61850) XSWI\n </td>\n<td class=\"type\">\nSwitch.open=XSWI.Pos", breakerTable);
         Assert.Contains("any switch", breakerTable);
         Assert.DoesNotContain("not a rule", page);
         Assert.True(File.Exists(Path.ChangeExtension(Addin.SaveAs, null) + "_images/Harmonisation_Breakers.png"));

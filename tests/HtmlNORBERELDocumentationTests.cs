@@ -32,6 +32,8 @@ public class HtmlNORBERELDocumentationTests
         Model.Based(sw, cimSwitch);
         Element terminal = Model.Class(equipment, "Terminal", "");
         Model.Attribute(terminal, "sequenceNumber", "String").ClassifierID = str.ElementID;
+        Model.Attribute(terminal, "operator", "Owner").ClassifierID = Model.Class(equipment, "Owner", "").ElementID;
+        Model.Class(equipment, "Equipment", "Abstract").Abstract = "1";
         Element conducting = Model.Class(equipment, "ConductingEquipment", "");
         conducting.Abstract = "1";
         Model.Attribute(conducting, "phases", "String").ClassifierID = str.ElementID;
@@ -67,6 +69,7 @@ public class HtmlNORBERELDocumentationTests
         Assert.Contains("<h2>Types </h2  >", page);
         Assert.Contains("<h3 class=\"concrete\">Switch </h3  >", page);
         Assert.Contains("<h3 class=\"abstract\"  align=\"left\">ConductingEquipment(Abstract) </h3  >", page);
+        Assert.Contains("<h3 class=\"abstract\"  align=\"left\"> (Abstract) Equipment </h3  >", page);
         Assert.Contains("Inheritance path: Switch -> ConductingEquipment", page);
         Assert.Contains("see <a class=\"mytable-cell\" href=\"#ConductingEquipment\">ConductingEquipment</a>", page);
         Assert.Contains(" Association Based On : <br/>\nCIM::<br/>Terminal.Terminals[0..*]", page);
@@ -81,6 +84,7 @@ public class HtmlNORBERELDocumentationTests
         Assert.Contains("Profile_Profile.png", page);
         Assert.True(File.Exists(Path.ChangeExtension(Addin.SaveAs, null) + "_images/Equipment_Switch_SwitchDiagram.bmp"));
         Assert.True(File.Exists(Path.ChangeExtension(Addin.SaveAs, null) + "_images/Profile_Profile.png"));
+        Assert.EndsWith("</html>", page.Trim());
 
         foreach (string option in new[] { "NorberelKeepClassDiagrams", "NorberelKeepUMLDiagrams", "NorberelKeepInheritancePath", "NorberelKeepHyperlinks" })
             Addin.Set("Config", option, "Unchecked");

@@ -264,7 +264,7 @@ namespace CimSyntaxGen
       if (elt.Abstract == "1")
       {
         string x = "";
-        if (!elt.StereotypeEx.Contains("Abtract"))
+        if (!elt.StereotypeEx.Contains("Abstract"))
         {
           x = "(Abstract)";
         }
@@ -1701,7 +1701,7 @@ namespace CimSyntaxGen
         EA.Element ell = (EA.Element)Main.Repo.GetElementByID((int)classifierid);
         string ss = ell.Name + " || " + ell.StereotypeEx;
         string typestr = this.getTypeElt(ell);
-        if (!(this.TypeList[typestr].Contains(ell.ElementID)))
+        if (this.TypeList.ContainsKey(typestr) && !(this.TypeList[typestr].Contains(ell.ElementID)))
         {
           this.TypeList[typestr].Add(ell.ElementID);
         }

@@ -2410,7 +2410,7 @@ private void  prodPackage(long packid, string isabstract)
             EA.Element clelt;
             EA.Element ownelt;
             string str = "";
-            if (conext.Source_element.ElementID == elt.ElementID)
+            if (dicAscendants.ContainsKey(conext.Source_element.ElementID))
             {
                 clelt = conext.Target_element;
                 ownelt = conext.Source_element;

@@ -503,6 +503,8 @@ namespace CimSyntaxGen
 			if (!iec)
 				docfile.WriteLine("<h1>Compound types</h1>");
 			
+			if (!iec)
+				this.majCompoundList();
 			if (TypeList["compound"].Count > 0)
 			{
                 TypeList["compound"].Sort(RDFutilitaires.CompareElementIDsbyName);
@@ -542,7 +544,7 @@ namespace CimSyntaxGen
 				docfile.WriteLine("<h1>Enumerations</h1>");
 			if (TypeList["enumeration"].Count > 0)
 			{
-				texte = "<p class=\"myparagraph\">The list of enumerations used for the " + topack.Name + "is as follows:</p>";
+				texte = "<p class=\"myparagraph\">The list of enumerations used for the " + topack.Name + " is as follows:</p>";
 				docfile.WriteLine(texte);
 				TypeList["enumeration"].Sort(RDFutilitaires.CompareElementIDsbyName);
 			}
@@ -740,7 +742,7 @@ namespace CimSyntaxGen
 					ToDoc(texte, elt.Abstract);
 					texte = "<table>";
 					ToDoc(texte, elt.Abstract);
-					prodAttributeEntete("0");
+					prodAttributeEntete(elt.Abstract);
 					if (atrsubprofile.ContainsKey(t) && atrsubprofile[t].Count>0)
 					{
 						foreach (EA.Attribute att in atrsubprofile[t])
@@ -793,7 +795,7 @@ namespace CimSyntaxGen
 				ToDoc(texte, elt.Abstract);
 				texte = "<table>";
 				ToDoc(texte, elt.Abstract);
-				prodAttributeEntete("0");
+				prodAttributeEntete(elt.Abstract);
 				if (atrsubprofile.ContainsKey("profile"))
 				{
 					foreach (EA.Attribute att in atrsubprofile["profile"])
