@@ -30,10 +30,19 @@ public class GenerprofilesFromXSDTests
         return null;
     }
 
-    static Connector Con(Element e, string type, string stereotype = "")
+    static Connector Con(Element e, string type, string stereotype = "", Element to = null)
     {
-        foreach (Connector c in e.Connectors) if (c.ClientID == e.ElementID && c.Type == type && c.Stereotype == stereotype) return c;
+        foreach (Connector c in e.Connectors)
+            if (c.ClientID == e.ElementID && c.Type == type && c.Stereotype == stereotype && (to == null || c.SupplierID == to.ElementID)) return c;
         return null;
+    }
+
+    static string Constraints(Element e)
+    {
+        StringBuilder sb = new StringBuilder();
+        foreach (Attribute a in e.Attributes)
+            foreach (AttributeConstraint c in a.Constraints) sb.Append(c.Name + "=" + c.Notes + "; ");
+        return sb.ToString();
     }
 
     const string Xsd = @"<?xml version=""1.0"" encoding=""utf-8""?>
@@ -51,6 +60,8 @@ public class GenerprofilesFromXSDTests
           <xs:element name=""normalOpen"" type=""xs:boolean"" minOccurs=""0"" maxOccurs=""1"" sawsdl:modelReference=""http://iec.ch/TC57/CIM100#Switch.normalOpen""/>
           <xs:element name=""phases"" type=""wp:PhaseCode"" minOccurs=""1"" maxOccurs=""1"" sawsdl:modelReference=""http://iec.ch/TC57/CIM100#Switch.phases""/>
           <xs:element name=""Terminals"" type=""wp:Terminal"" minOccurs=""0"" maxOccurs=""unbounded"" sawsdl:modelReference=""http://iec.ch/TC57/CIM100#Switch.Terminals""/>
+          <xs:element name=""length"" type=""wp:Length"" minOccurs=""1"" maxOccurs=""1"" sawsdl:modelReference=""http://iec.ch/TC57/CIM100#Switch.length""/>
+          <xs:element name=""loss"" type=""wp:PerCent"" minOccurs=""1"" maxOccurs=""1"" sawsdl:modelReference=""http://iec.ch/TC57/CIM100#Switch.loss""/>
         </xs:sequence>
       </xs:extension>
     </xs:complexContent>
@@ -58,8 +69,26 @@ public class GenerprofilesFromXSDTests
   <xs:complexType name=""Terminal"" sawsdl:modelReference=""http://iec.ch/TC57/CIM100#Terminal"">
     <xs:sequence>
       <xs:element name=""sequenceNumber"" type=""xs:integer"" minOccurs=""1"" maxOccurs=""1"" sawsdl:modelReference=""http://iec.ch/TC57/CIM100#Terminal.sequenceNumber""/>
+      <xs:choice minOccurs=""1"" maxOccurs=""1"" sawsdl:modelReference=""http://iec.ch/TC57/CIM100#Terminal.ConductingEquipment"">
+        <xs:element name=""Switch"" type=""wp:Switch""/>
+      </xs:choice>
     </xs:sequence>
   </xs:complexType>
+  <xs:complexType name=""ConductingEquipment"" sawsdl:modelReference=""http://iec.ch/TC57/CIM100#ConductingEquipment"">
+    <xs:sequence/>
+  </xs:complexType>
+  <xs:simpleType name=""PerCent"" sawsdl:modelReference=""http://iec.ch/TC57/CIM100#PerCent"">
+    <xs:restriction base=""xs:float"">
+      <xs:minInclusive value=""0""/>
+      <xs:maxInclusive value=""100""/>
+    </xs:restriction>
+  </xs:simpleType>
+  <xs:simpleType name=""Length"" sawsdl:modelReference=""http://iec.ch/TC57/CIM100#Length"">
+    <xs:restriction base=""xs:double"">
+      <xs:minExclusive value=""0""/>
+      <xs:maxInclusive value=""2000""/>
+    </xs:restriction>
+  </xs:simpleType>
   <xs:simpleType name=""PhaseCode"" sawsdl:modelReference=""http://iec.ch/TC57/CIM100#PhaseCode"">
     <xs:restriction base=""xs:string"">
       <xs:enumeration value=""A""/>
@@ -82,9 +111,14 @@ public class GenerprofilesFromXSDTests
         Element boolean = Model.Class(domain, "Boolean", "Primitive");
         Element integer = Model.Class(domain, "Integer", "Primitive");
         Element flt = Model.Class(domain, "Float", "Primitive");
+        Model.Class(domain, "Double", "Primitive");
         Element current = Model.Class(domain, "CurrentFlow", "Datatype");
         Model.Attribute(current, "value", "Float").ClassifierID = flt.ElementID;
         Model.Attribute(current, "unit", "String").ClassifierID = str.ElementID;
+        Element perCent = Model.Class(domain, "PerCent", "Datatype");
+        Model.Attribute(perCent, "value", "Float").ClassifierID = flt.ElementID;
+        Element length = Model.Class(domain, "Length", "Datatype");
+        Model.Attribute(length, "value", "Float").ClassifierID = flt.ElementID;
         Element phases = Model.Class(domain, "PhaseCode", "enumeration");
         Model.Attribute(phases, "A", "");
         Model.Attribute(phases, "B", "");
@@ -97,12 +131,18 @@ public class GenerprofilesFromXSDTests
         Model.Link(terminal, identified, "Generalization");
         Model.Attribute(terminal, "sequenceNumber", "Integer").ClassifierID = integer.ElementID;
         Model.Attribute(terminal, "connected", "Boolean").ClassifierID = boolean.ElementID;
+        Element conducting = Model.Class(core, "ConductingEquipment", "");
+        Model.Link(conducting, identified, "Generalization");
+        Connector toConducting = Model.Link(terminal, conducting, "Association");
+        toConducting.SupplierEnd.Role = "ConductingEquipment";
         Element sw = Model.Class(wires, "Switch", "");
-        Model.Link(sw, identified, "Generalization");
+        Model.Link(sw, conducting, "Generalization");
         Model.Attribute(sw, "normalOpen", "Boolean").ClassifierID = boolean.ElementID;
         Model.Attribute(sw, "ratedCurrent", "CurrentFlow").ClassifierID = current.ElementID;
         Model.Attribute(sw, "phases", "PhaseCode").ClassifierID = phases.ElementID;
         Model.Attribute(sw, "retained", "Boolean").ClassifierID = boolean.ElementID;
+        Model.Attribute(sw, "length", "Length").ClassifierID = length.ElementID;
+        Model.Attribute(sw, "loss", "PerCent").ClassifierID = perCent.ElementID;
         Connector assoc = Model.Link(terminal, sw, "Association");
         assoc.ClientEnd.Role = "Terminals";
         assoc.ClientEnd.Cardinality = "0..*";
@@ -114,16 +154,30 @@ public class GenerprofilesFromXSDTests
         Assert.Equal(0, CimSyntaxGen.Main.erreurs);
         Package profile = Child(model, "essai");
         Assert.Equal(cim.Element.ElementID, Con(profile.Element, "Dependency", "IsBasedOn").SupplierID);
-        Assert.Equal(4, profile.Elements.Count);
+        Assert.Equal(7, profile.Elements.Count);
         Element pIdentified = Elt(profile, "IdentifiedObject"), pSwitch = Elt(profile, "Switch");
         Element pTerminal = Elt(profile, "Terminal"), pPhases = Elt(profile, "PhaseCode");
         Assert.Equal("1", pIdentified.Abstract);
         Assert.Equal("mRID:String[1..1]", Members(pIdentified));
-        Assert.Equal("normalOpen:Boolean[0..1] phases:PhaseCode[1..1]", Members(pSwitch));
+        Assert.Equal("normalOpen:Boolean[0..1] phases:PhaseCode[1..1] length:Length[1..1] loss:PerCent[1..1]", Members(pSwitch));
         Assert.Equal(pPhases.ElementID, ((Attribute)pSwitch.Attributes.GetAt(1)).ClassifierID);
         Assert.Equal("sequenceNumber:Integer[1..1]", Members(pTerminal));
         Assert.Equal("enumeration", pPhases.Stereotype);
         Assert.Equal("A:enumeration[..] B:enumeration[..]", Members(pPhases));
+        // the restrictions give profile datatypes holding their facets and precision
+        Element pPerCent = Elt(profile, "PerCent"), pLength = Elt(profile, "Length");
+        Assert.Equal(pLength.ElementID, ((Attribute)pSwitch.Attributes.GetAt(2)).ClassifierID);
+        Assert.Equal("value:Float[1..1]", Members(pPerCent));
+        Assert.Contains("precision=choice=simple; ", Constraints(pPerCent));
+        Assert.Contains("minInclusive=inv: self->minInclusive(0); maxInclusive=inv: self->maxInclusive(100); ", Constraints(pPerCent));
+        Assert.Equal("value:Double[1..1]", Members(pLength));
+        Assert.Contains("precision=choice=double; ", Constraints(pLength));
+        Assert.Contains("minExclusive=inv: self->minExclusive(0); maxInclusive=inv: self->maxInclusive(2000); ", Constraints(pLength));
+        // the choice gives a union class, its association and the generalization of its member
+        Element pConducting = Elt(profile, "ConductingEquipment");
+        Assert.Contains("Union", pConducting.StereotypeEx);
+        Assert.Equal("ConductingEquipment", Con(pTerminal, "Association", "", pConducting).SupplierEnd.Role);
+        Assert.NotNull(Con(pSwitch, "Generalization", "", pConducting));
         // tags and IsBasedOn dependencies towards the CIM
         Assert.Equal(sw.ElementGUID, Tag(pSwitch));
         Assert.Equal(sw.ElementID, Con(pSwitch, "Dependency", "IsBasedOn").SupplierID);
@@ -139,7 +193,7 @@ public class GenerprofilesFromXSDTests
         Assert.Null(Con(pTerminal, "Generalization"));
         Diagram diagram = (Diagram)profile.Diagrams.GetAt(0);
         Assert.Equal("essai", diagram.Name);
-        Assert.Equal(4, diagram.DiagramObjects.Count);
+        Assert.Equal(7, diagram.DiagramObjects.Count);
         // what is written back to parameters.xml
         Assert.Equal("wp", Addin.Get("ProfData", "Prefix"));
         Assert.Equal("http://example.org/WiresProfile", Addin.Get("ProfData", "TargetNamespace"));
@@ -155,7 +209,7 @@ public class GenerprofilesFromXSDTests
         Addin.Click(repo, cim, CimSyntaxGen.Main.PROFILEFROMXSD);
         Assert.Equal(1, CimSyntaxGen.Main.erreurs);
         Package second = (Package)model.Packages.GetAt(2);
-        Assert.Equal(4, second.Elements.Count);
+        Assert.Equal(7, second.Elements.Count);
         Assert.Null(Elt(second, "Breaker"));
     }
 }

@@ -1352,12 +1352,12 @@ namespace CimSyntaxGen
 
                     if (demb.type == "float")
                     {
-                        erreur = "simple";
+                        erreur = "float";
                         CrePrecisionConst(newatt, erreur);
                     }
                     if (demb.type == "double")
                     {
-                        CrePrecisionConst(newatt, erreur);
+                        CrePrecisionConst(newatt, "double");
                     }
 
                 }
@@ -2629,30 +2629,29 @@ namespace CimSyntaxGen
                         elt.simpletype = attr.Value;
                     }
                 }
-                DocMember member = null;
+                DocMember member = new DocMember();
+                member.type = elt.simpletype;
+                member.upperbound = "1";
+                member.lowerbound = "1";
+                switch (elt.simpletype)
+                {
+                    case "xs:double":
+                        member.facets.Add("none", "");
+                        break;
+                    case "xs:float":
+                        member.facets.Add("none", "");
+                        break;
+                    case "xs:decimal":
+                        member.facets.Add("none", "");
+                        break;
+                    default:
+                        break;
+                }
                 bool Value = true;
                 foreach (XmlNode child in restrdoc.DocumentElement.ChildNodes)
                 {
                     xchild = child.Name;
 
-                    member = new DocMember();
-                    member.type = elt.simpletype;
-                    member.upperbound = "1";
-                    member.lowerbound = "1";
-                    switch (elt.simpletype)
-                    {
-                        case "xs:double":
-                            member.facets.Add("none", "");
-                            break;
-                        case "xs:float":
-                            member.facets.Add("none", "");
-                            break;
-                        case "xs:decimal":
-                            member.facets.Add("none", "");
-                            break;
-                        default:
-                            break;
-                    }
                     xchild = xchild.ToLower();
                     string fac = "";
                     switch (xchild)
@@ -2680,9 +2679,8 @@ namespace CimSyntaxGen
                                 fac = child.Attributes["value"]?.Value;
                                 if (Value)
                                 {
-                                    if (member == null)
+                                    if (!elt.members.Contains(member))
                                     {
-                                        member = new DocMember();
                                         member.name = "value";
                                         member.type = elt.simpletype;
                                         member.upperbound = "1";
@@ -2832,9 +2830,6 @@ namespace CimSyntaxGen
                     if (profunionel.Attributes.Count != 0)
                     {
                         System.Windows.Forms.MessageBox.Show(" cela ne devrait pas arriver");
-                    }
-                    else
-                    {
                         Main.erreurs++;
                         erreur = "Error CreUnionLink the union class " + unionclass + " is present as complextype in the xsd, but has attributes";
                         return;
