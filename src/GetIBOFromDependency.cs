@@ -30,7 +30,7 @@ namespace CimSyntaxGen
 
             Dictionary<Int64, EA.Package> dicPackbyid = new Dictionary<Int64, EA.Package>();
             RDFutilitaires.buildDicrepobyid(repo, dicPackbyid);
-            var workingPackage = GetPackagebyName(repo, dicPackbyid, aPackage.Name);
+            var workingPackage = dicPackbyid[aPackage.PackageID];
 
 
             foreach (EA.Element elt in aListClass)

@@ -22,6 +22,7 @@ public class IBOTests
     {
         Addin.Reset();
         Repository repo = new Repository();
+        Model.Class((Package)((Package)repo.Models.AddNew("Other", "")).Packages.AddNew("Profile", ""), "Elsewhere", "");
         Package model = (Package)repo.Models.AddNew("Model", "");
         Package cim = (Package)model.Packages.AddNew("CIM", "");
         Element cimSwitch = Model.Class(cim, "Switch", "");
@@ -44,6 +45,7 @@ public class IBOTests
         Assert.Contains("Switch (" + sw.ElementGUID + ") IsBasedOn Switch (" + cimSwitch.ElementGUID + ")", log);
         Assert.Contains("Terminal (" + terminal.ElementGUID + ") IsBasedOn Terminal (" + cimTerminal.ElementGUID + ")", log);
         Assert.Contains("Free (" + free.ElementGUID + ") IsBasedOn nothing", log);
+        Assert.DoesNotContain("Elsewhere", log);
 
         ((TaggedValue)terminal.TaggedValues.GetAt(0)).Value = cimSwitch.ElementGUID;
         log = Addin.Click(repo, profile, CimSyntaxGen.Main.PRINTPACKAGEDATA);
