@@ -47,6 +47,7 @@ namespace CimSyntaxGen
 		string subprofilestereotype;
 		List<string> SubprofilesStereos;
 		List<Int64> dejatrouvee;
+		List<Int64> dejatraites = new List<Int64>();
 		bool pourtest;
 		XMLParser XMLP;
 		
@@ -122,6 +123,8 @@ namespace CimSyntaxGen
 				TypeList.Add("compound",new List<Int64>());
 			} catch (Exception se) {
 				MessageBox.Show("An exception occured while reading the DocHtmlHeader.txt :" + se.Message);
+				if (docfile != null) docfile.Close();
+				throw;
 			}
 		}
 		
@@ -154,7 +157,7 @@ namespace CimSyntaxGen
 			foreach (string ss in SubprofilesStereos) {
 				tt+="     "+ss+"\r\n";
 			}
-			MessageBox.Show(tt);
+			if (XMLP.GetXmlValueConfig("ModeBatch") != "Checked") MessageBox.Show(tt);
 			docfile.WriteLine(tt);
 			
 			dejatrouvee = new List<Int64>() ;
@@ -1118,7 +1121,7 @@ namespace CimSyntaxGen
 				toreturn="compound";
 			}
 			if (el.StereotypeEx.Contains("datatype")) {
-				toreturn="Datatype";
+				toreturn="datatype";
 			}
 			return toreturn;
 		}
@@ -1450,6 +1453,8 @@ namespace CimSyntaxGen
 				if (TypeList.ContainsKey(typelt)&& !TypeList[typelt].Contains(elclass.ElementID)) {
 					TypeList[typelt].Add(elclass.ElementID);
 				}
+				if (dejatraites.Contains(classifierid)) return elclass.Name;
+				dejatraites.Add(classifierid);
 				
 				foreach(Attribute tatrb in elclass.Attributes ) {
 					if (tatrb.ClassifierID == 0) {

@@ -73,8 +73,8 @@ namespace CimSyntaxGen
                     case ESMPDOC:
                     case IECDOC:
                         HtmlEsmpDocumentation esmp = new HtmlEsmpDocumentation(repository, itemName == IECDOC);
-                        esmp.prodDoc(repository);
-                        esmp.docfile.Close();
+                        try { esmp.prodDoc(repository); }
+                        finally { esmp.docfile.Close(); }
                         break;
                     case CODELISTDOC:
                         new HtmlEsmpCodeListDocumentation(repository, userdir).prodDoc(repository);

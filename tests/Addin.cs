@@ -34,7 +34,7 @@ static class Addin
     /// <summary>sets a value of parameters.xml (section Config or ProfData)</summary>
     public static void Set(string section, string name, string value)
     {
-        XmlDocument doc = new XmlDocument();
+        XmlDocument doc = new XmlDocument { PreserveWhitespace = true };
         doc.Load(Parameters);
         doc.SelectSingleNode("/parameters/" + section + "/" + name).InnerText = value;
         doc.Save(Parameters);

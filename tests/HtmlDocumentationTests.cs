@@ -24,6 +24,7 @@ public class HtmlDocumentationTests
         Element flt = Model.Class(profile, "Float", "Primitive");
         Model.Attribute(power, "value", "Float").ClassifierID = flt.ElementID;
         Model.Attribute(point, "x", "Float").ClassifierID = flt.ElementID;
+        Model.Attribute(point, "next", "Point").ClassifierID = point.ElementID;
         Model.Attribute(sw, "state", "SwitchState").ClassifierID = state.ElementID;
         Model.Attribute(sw, "ratedPower", "ActivePower").ClassifierID = power.ElementID;
         Model.Attribute(sw, "position", "Point").ClassifierID = point.ElementID;
@@ -81,7 +82,7 @@ public class HtmlDocumentationTests
         Package profile = Profile(repo);
         Addin.Set("Config", "ModeBatch", "Checked");
         string log = Addin.Click(repo, profile, CimSyntaxGen.Main.HTMLDOC);
-        Assert.Contains("Error in " + CimSyntaxGen.Main.HTMLDOC, log);
+        Assert.Contains("Error in " + CimSyntaxGen.Main.HTMLDOC + ":  Error in the configfile for HtmlDocumentationFilePath", log);
         Assert.False(File.Exists(Addin.SaveAs));
 
         string path = Addin.AppData + "/batch/profile.html";

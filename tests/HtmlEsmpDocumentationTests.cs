@@ -31,6 +31,7 @@ public class HtmlEsmpDocumentationTests
         unit.Default = "MAW";
         unit.IsConst = true;
         ((AttributeConstraint)value.Constraints.AddNew("maxLength", "OCL")).Notes = "inv: self->maxLength(10)";
+        ((AttributeConstraint)unit.Constraints.AddNew("notEmpty", "OCL")).Notes = "inv: self->notEmpty";
         Element point = Model.Class(profile, "Point", "Compound");
         Model.Based(point, cimPoint);
         Model.Attribute(point, "position", "String").ClassifierID = str.ElementID;
@@ -87,6 +88,7 @@ public class HtmlEsmpDocumentationTests
         Assert.Contains("Attribute name / type", page.Substring(abstracts, page.IndexOf("<h1>Compound types</h1>") - abstracts));
         Assert.Contains("<h4>ActivePower datatype</h4>", page);
         Assert.Contains("<p class=\"mytable-cell\">inv: self->maxLength(10)</p>", page);
+        Assert.Contains("<p class=\"mytable-cell\">inv: self->notEmpty</p>", page);
         Assert.Contains("<p class=\"mytable-cell\">Constant</p>", page);
         Assert.Contains("<p class=\"mytable-cell\">MAW</p>", page);
         Assert.Contains("<h4 class=\"enumerated\">BusinessKind enumeration</h4>", page);

@@ -31,6 +31,7 @@ public class HtmlNORBERELDocumentationTests
         Element sw = Model.Class(equipment, "Switch", "");
         Model.Based(sw, cimSwitch);
         Element terminal = Model.Class(equipment, "Terminal", "");
+        terminal.Notes = "connects <a href=\"{??}\">Switch</a>";
         Model.Attribute(terminal, "sequenceNumber", "String").ClassifierID = str.ElementID;
         Model.Attribute(terminal, "operator", "Owner").ClassifierID = Model.Class(equipment, "Owner", "").ElementID;
         Model.Class(equipment, "Equipment", "Abstract").Abstract = "1";
@@ -47,6 +48,10 @@ public class HtmlNORBERELDocumentationTests
         assoc.SupplierEnd.Cardinality = "0..1";
         assoc.SupplierEnd.Navigable = "Navigable";
         ((ConnectorTag)assoc.TaggedValues.AddNew("GUIDBasedOn", cimAssoc.ConnectorGUID)).Update();
+        // a class with an association but no attribute
+        Connector located = Model.Link(Model.Class(equipment, "Location", ""), sw, "Association");
+        located.SupplierEnd.Role = "Switches";
+        located.SupplierEnd.Cardinality = "0..1";
         profile.Diagrams.AddNew("Profile", "Logical");
         equipment.Diagrams.AddNew("Equipment", "Logical");
         sw.Diagrams.AddNew("SwitchDiagram", "Logical");
@@ -74,6 +79,8 @@ public class HtmlNORBERELDocumentationTests
         Assert.Contains("see <a class=\"mytable-cell\" href=\"#ConductingEquipment\">ConductingEquipment</a>", page);
         Assert.Contains(" Association Based On : <br/>\nCIM::<br/>Terminal.Terminals[0..*]", page);
         Assert.Contains("CIM::\nSwitch.Switch[0..1]", page);
+        Assert.Contains(" - Association ends of Equipment::Location with other classes", page);
+        Assert.Contains("connects <a href=\"{??}\">Switch</a>", page);
         Assert.Contains("<h3>Enumerations </h3  >", page);
         Assert.Contains("<h3>Datatypes </h3  >", page);
         Assert.Contains("<h3>Compounds </h3  >", page);
@@ -96,5 +103,8 @@ public class HtmlNORBERELDocumentationTests
         Assert.DoesNotContain("<img", page);
         Assert.DoesNotContain("<a href=\"#SwitchState\">", page);
         Assert.Contains("see ConductingEquipment", page);
+
+        Addin.Set("Config", "ModeBatch", "Checked");
+        Assert.Contains("Error in the configfile for HtmlDocumentationFilePath", Addin.Click(repo, profile, CimSyntaxGen.Main.NORBERELDOC));
     }
 }

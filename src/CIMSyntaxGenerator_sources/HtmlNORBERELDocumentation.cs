@@ -108,6 +108,8 @@ namespace CimSyntaxGen
       catch (Exception e)
       {
         MessageBox.Show("An exception occured while reading the DocHtmlIECHeader.txt :" + e.Message);
+        if (docfile != null) docfile.Close();
+        throw;
       }
     }
     public void prodDoc(Repository repo)
@@ -359,6 +361,7 @@ namespace CimSyntaxGen
           line = "</table>";
           ToDoc(line,"0");
         }
+      }
         attcontent = false;
         //============================================
         // on produit la table des association de la classes
@@ -414,7 +417,6 @@ namespace CimSyntaxGen
           line = "</table>";
           ToDoc(line,"0");
         }
-      }
       // shiba de la table des attributs
       //-------------------------------
 
@@ -463,6 +465,7 @@ namespace CimSyntaxGen
       line = "</p>";
       ToDoc(line,isabstract);
       line = "</td>";
+      ToDoc(line,isabstract);
       // description de l'attribut
       line = "<td>";
       ToDoc(line,isabstract);
@@ -1249,7 +1252,7 @@ namespace CimSyntaxGen
       }
       if (el.StereotypeEx.Contains("datatype"))
       {
-        typestr = "Datatype";
+        typestr = "datatype";
       }
       if (typestr == "")
       {
@@ -1844,7 +1847,7 @@ namespace CimSyntaxGen
     }
     private static string addSignetFigure()
     {
-      rgtable ++;
+      rgfigure ++;
       long ticks = HtmlNORBERELDocumentation.compteursgnt;
       compteursgnt = System.DateTime.Now.Ticks;
       while(ticks == compteursgnt){
@@ -1884,6 +1887,8 @@ namespace CimSyntaxGen
       ToDoc(line,isabstract);
       line = "</td>";
       ToDoc(line,isabstract);
+      line = "</tr>";
+      ToDoc(line,isabstract);
     }
     private void prodEnumEntete(string isabstract)
     {
@@ -1907,6 +1912,8 @@ namespace CimSyntaxGen
       line = "<p class=\"mytable-col-heading\"> Code  </p>";
       ToDoc(line,isabstract);
       line = "</td>";
+      ToDoc(line,isabstract);
+      line = "</tr>";
       ToDoc(line,isabstract);
     }
     /// <summary>
@@ -2123,6 +2130,7 @@ namespace CimSyntaxGen
           int uv = erreur.IndexOf("</u>");
           valeurlien =erreur.Substring(uu+3,uv-uu-3);
         }
+        else continue;
         string baspassage = erreur.Substring(0, uu);
         string remplace = "<a href=\"" + valeurlien + "\"><font color=\"#0000ff\">";
         bas.Add(baspassage);

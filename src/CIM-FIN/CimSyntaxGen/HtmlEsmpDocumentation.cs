@@ -146,6 +146,8 @@ namespace CimSyntaxGen
 			catch (Exception exp)
 			{
 				MessageBox.Show("An exception occured while reading the DocHtmlHeader.txt :" + exp.Message);
+				if (docfile != null) docfile.Close();
+				throw;
 			}
 
 		}
@@ -256,6 +258,8 @@ namespace CimSyntaxGen
 			{
 				prodClass(el, false);
 			}
+			docfile.Write(AbstractsBuffer.ToString());
+			AbstractsBuffer.Clear();
 
             if((!pack.Name.Contains("contextual")) && (!pack.Name.Contains("Contextual")))
             {
@@ -759,9 +763,9 @@ namespace CimSyntaxGen
 						docfile.WriteLine(texte);
 					}
 
+					Int32 howmanypatts = 0;
 					if (consubprofiles.ContainsKey(t) && consubprofiles[t].Count > 0)
 					{
-						Int32 howmanypatts = 0;
 						foreach (Connector con in consubprofiles[t])
 						{
 							if (con.Type == "Association" || (con.Type == "Aggregation")) 
@@ -774,7 +778,7 @@ namespace CimSyntaxGen
 							}
 						}
 					}
-					if (twol)
+					if (howmanypatts > 0)
 					{
 						texte = "</table>";
 						ToDoc(texte, elt.Abstract);
@@ -875,12 +879,13 @@ namespace CimSyntaxGen
 			ToDoc(texte, isabstract);
 			texte = "</td>";
 			ToDoc(texte, isabstract);
-			ToDoc(texte, isabstract);
 			texte = "<td>";
 			ToDoc(texte, isabstract);
 			texte = "<p class=\"mytable-col-heading\">Description </p>";
 			ToDoc(texte, isabstract);
 			texte = "</td>";
+			ToDoc(texte, isabstract);
+			texte = "</tr>";
 			ToDoc(texte, isabstract);
 		}
         private void prodRestrictEntete(String isabstract)
@@ -911,6 +916,8 @@ namespace CimSyntaxGen
             ToDoc(texte, isabstract);
             texte = "</td>";
             ToDoc(texte, isabstract);
+            texte = "</tr>";
+            ToDoc(texte, isabstract);
         }
 
         private void prodEnumEntete(String isabstract)
@@ -934,6 +941,8 @@ namespace CimSyntaxGen
 			texte = "<p class=\"mytable-col-heading\">Description </p>";
 			ToDoc(texte, isabstract);
 			texte = "</td>";
+			ToDoc(texte, isabstract);
+			texte = "</tr>";
 			ToDoc(texte, isabstract);
 		}
 
@@ -1500,15 +1509,17 @@ namespace CimSyntaxGen
 			ToDoc(texte, isabstract);
 			texte = "<td>";
 			ToDoc(texte, isabstract);
-			texte = "<p class=\"name\"\">Name </p>";
+			texte = "<p class=\"name\">Name </p>";
 			ToDoc(texte, isabstract);
 			texte = "</td>";
 			ToDoc(texte, isabstract);
 			texte = "<td>";
 			ToDoc(texte, isabstract);
-			texte = "<p class=\"name\"\">Complete IsBasedOn Path </p>";
+			texte = "<p class=\"name\">Complete IsBasedOn Path </p>";
 			ToDoc(texte, isabstract);
 			texte = "</td>";
+			ToDoc(texte, isabstract);
+			texte = "</tr>";
 			ToDoc(texte, isabstract);
 
 		}
@@ -1665,7 +1676,8 @@ namespace CimSyntaxGen
 						int firstind = constortype.IndexOf("->");
 						int firstpar = constortype.IndexOf('(');
 						int lastpar = constortype.IndexOf(')');
-						restrICode = constortype.Substring(firstind + 1, lastpar - firstind);
+						if (lastpar > firstind)
+							restrICode = constortype.Substring(firstind + 1, lastpar - firstind);
 					}
 					else
 					if ((atcons.Type == "INV") || (atcons.Type == "Invariant"))
@@ -1788,7 +1800,8 @@ namespace CimSyntaxGen
 						int firstind = constortype.IndexOf("->");
 						int firstpar = constortype.IndexOf('(');
 						int lastpar = constortype.IndexOf(')');
-						restrICode = constortype.Substring(firstind + 1, lastpar - firstind);
+						if (lastpar > firstind)
+							restrICode = constortype.Substring(firstind + 1, lastpar - firstind);
 					}
 					else
 					if ((atcons.Type == "INV") || (atcons.Type == "Invariant"))
@@ -1806,8 +1819,6 @@ namespace CimSyntaxGen
 					ToDoc(texte, isabstract);
 				}
 			}
-			texte = "</tr>";
-			ToDoc(texte, isabstract);
 		}
 
 
@@ -2141,7 +2152,7 @@ namespace CimSyntaxGen
 
 			
 
-			rgtable = rgtable + 1;
+			rgfigure = rgfigure + 1;
 			compteursgnt = System.DateTime.Now.Ticks;
 			String retour = "<a name=\"" + basesignet + compteursgnt.ToString() + rgfigure.ToString() + "\">";
 			return retour;
@@ -2193,7 +2204,7 @@ namespace CimSyntaxGen
 				for (Int16 i = 0; i < myco.Count; i++)
 				{
 					imagepackname = this.nomrepimages + "\\" + packName + "_" + ((Diagram)myco.GetAt(i)).Name + XMLP.GetXmlValueConfig("ImageExt");
-					if (XMLP.GetXmlValueConfig("ImageExt") == "emf")
+					if (XMLP.GetXmlValueConfig("ImageExt") == ".emf")
 					{
 						project.PutDiagramImageToFile(((Diagram)myco.GetAt(i)).DiagramGUID, imagepackname, 0);
 					}
