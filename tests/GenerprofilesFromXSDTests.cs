@@ -95,7 +95,7 @@ public class GenerprofilesFromXSDTests
       <xs:enumeration value=""B""/>
     </xs:restriction>
   </xs:simpleType>
-</xs:schema>";
+  <xs:complexType name=""Disconnector"" sawsdl:modelReference=""http://iec.ch/TC57/CIM100#Disconnector""><xs:complexContent><xs:extension base=""wp:Switch""/></xs:complexContent></xs:complexType></xs:schema>";
 
     [Fact]
     public void BuildsTheProfileThatTheXsdKeeps()
@@ -143,6 +143,7 @@ public class GenerprofilesFromXSDTests
         Model.Attribute(sw, "retained", "Boolean").ClassifierID = boolean.ElementID;
         Model.Attribute(sw, "length", "Length").ClassifierID = length.ElementID;
         Model.Attribute(sw, "loss", "PerCent").ClassifierID = perCent.ElementID;
+        Model.Link(Model.Class(wires, "Disconnector", ""), sw, "Generalization");
         Connector assoc = Model.Link(terminal, sw, "Association");
         assoc.ClientEnd.Role = "Terminals";
         assoc.ClientEnd.Cardinality = "0..*";
@@ -154,7 +155,7 @@ public class GenerprofilesFromXSDTests
         Assert.Equal(0, CimSyntaxGen.Main.erreurs);
         Package profile = Child(model, "essai");
         Assert.Equal(cim.Element.ElementID, Con(profile.Element, "Dependency", "IsBasedOn").SupplierID);
-        Assert.Equal(7, profile.Elements.Count);
+        Assert.Equal(8, profile.Elements.Count);
         Element pIdentified = Elt(profile, "IdentifiedObject"), pSwitch = Elt(profile, "Switch");
         Element pTerminal = Elt(profile, "Terminal"), pPhases = Elt(profile, "PhaseCode");
         Assert.Equal("1", pIdentified.Abstract);
@@ -191,9 +192,11 @@ public class GenerprofilesFromXSDTests
         Assert.Equal("Terminals", pAssoc.ClientEnd.Role);
         Assert.Equal("0..*", pAssoc.ClientEnd.Cardinality);
         Assert.Null(Con(pTerminal, "Generalization"));
+        // a compact type at the end of the schema, whose extension has no content
+        Assert.Equal(pSwitch.ElementID, Con(Elt(profile, "Disconnector"), "Generalization").SupplierID);
         Diagram diagram = (Diagram)profile.Diagrams.GetAt(0);
         Assert.Equal("essai", diagram.Name);
-        Assert.Equal(7, diagram.DiagramObjects.Count);
+        Assert.Equal(8, diagram.DiagramObjects.Count);
         // what is written back to parameters.xml
         Assert.Equal("wp", Addin.Get("ProfData", "Prefix"));
         Assert.Equal("http://example.org/WiresProfile", Addin.Get("ProfData", "TargetNamespace"));
@@ -202,14 +205,12 @@ public class GenerprofilesFromXSDTests
         Assert.EndsWith("essai-New.xsd", Addin.Get("ProfData", "DefaultXSDFilePath"));
 
         // a type that is no CIM class is counted as an error, the rest is still built
-        System.GC.Collect();
-        System.GC.WaitForPendingFinalizers(); // the command leaves its reader of the XSD open
         File.WriteAllText(Addin.UserDir + "/essai.xsd", Xsd.Replace("<xs:simpleType name=\"PhaseCode\"",
             "<xs:complexType name=\"Breaker\"><xs:sequence/></xs:complexType>\n  <xs:simpleType name=\"PhaseCode\""));
         Addin.Click(repo, cim, CimSyntaxGen.Main.PROFILEFROMXSD);
         Assert.Equal(1, CimSyntaxGen.Main.erreurs);
         Package second = (Package)model.Packages.GetAt(2);
-        Assert.Equal(7, second.Elements.Count);
+        Assert.Equal(8, second.Elements.Count);
         Assert.Null(Elt(second, "Breaker"));
     }
 }

@@ -447,6 +447,7 @@ namespace CimSyntaxGen
                 xreader.MoveToContent();
 
                 text = xreader.ReadOuterXml();
+                reader.Close();
                 XmlTextReader xtreader = new XmlTextReader(new StringReader(text));
 
                 string schema = xtreader.LocalName;
@@ -469,7 +470,7 @@ namespace CimSyntaxGen
                         string dansdiv = xtreader.ReadOuterXml();
                         elt = traitdiv(dansdiv, schema);
                     }
-                    xtreader.Read();
+                    else xtreader.Read();
                 }
                 reportTime("639");
 
@@ -627,6 +628,7 @@ namespace CimSyntaxGen
             catch (Exception)
             {
                 Main.erreurs++;
+                throw;
             }
 
             {
@@ -723,14 +725,17 @@ namespace CimSyntaxGen
                                     }
 
                                 }
-                                break;
+                                continue;
                             case "xs:sequence":
                                 if ((reader.IsStartElement()))
                                 {
                                     try
                                     {
                                         if (!(reader.IsEmptyElement))
+                                        {
                                             trEltSequence(reader, elt);
+                                            continue;
+                                        }
                                     }
                                     catch (XmlException exc)
                                     {
@@ -748,7 +753,10 @@ namespace CimSyntaxGen
                                     try
                                     {
                                         if (!(reader.IsEmptyElement))
+                                        {
                                             trEltComplexContent(reader, elt);
+                                            continue;
+                                        }
                                     }
                                     catch (XmlException exc)
                                     {
@@ -765,7 +773,7 @@ namespace CimSyntaxGen
 
                         reader.Read();
                     }
-                    while (!((reader.NodeType == XmlNodeType.EndElement) && (reader.Name == "xs:complexType")));
+                    while (!((reader.NodeType == XmlNodeType.EndElement) && (reader.Name == "xs:complexType")) && !reader.EOF);
 
 
                     break;
@@ -787,7 +795,7 @@ namespace CimSyntaxGen
                                         elt.notes.Add(readera.ReadElementString());
                                     }
                                 }
-                                break;
+                                continue;
                             case "xs:restriction":
                                 trEltRestriction(reader, elt);
                                 if ((reader.NodeType == XmlNodeType.EndElement) && (reader.Name ==
@@ -985,8 +993,6 @@ namespace CimSyntaxGen
                     elt.members.Add(parentclass);
 
 
-                if (!mem.HasChildNodes)
-                    return;
                 /// on ajoute un DocMember  qui signifie heriter de ...
                 /// on recupere le nom de la classe dont on est issu
                 foreach (XmlAttribute attr in mem.Attributes)
@@ -1009,6 +1015,8 @@ namespace CimSyntaxGen
                     }
                 }
 
+                if (!mem.HasChildNodes)
+                    return;
                 ///recherche des sawsdl dans la balise sequence
                 XmlNode seq = mem.SelectSingleNode("xs:sequence", nsmgr);
                 trEltSequence(seq, elt);
@@ -1053,7 +1061,7 @@ namespace CimSyntaxGen
                     }
                 }
                 reader.MoveToElement();
-                while ((reader.NodeType != XmlNodeType.Element) && (reader.Name != "xs:annotation"))
+                while (((reader.NodeType != XmlNodeType.Element) || (reader.Name != "xs:annotation")) && !reader.EOF)
                 {
                     reader.Read();
                 }
@@ -1147,6 +1155,7 @@ namespace CimSyntaxGen
             newtgv.Name = fromtag.Name;
             newtgv.Value = fromtag.Value;
             newtgv.Notes = fromtag.Notes;
+            newtgv.Update();
         }
 
         private Constraint CopyConstraint(Constraint fromconst, Element toel)
@@ -1157,6 +1166,7 @@ namespace CimSyntaxGen
             newconst.Name = fromconst.Name;
             newconst.Type = fromconst.Type;
             newconst.Notes = fromconst.Notes;
+            newconst.Update();
             return newconst;
         }
 
@@ -1445,6 +1455,7 @@ namespace CimSyntaxGen
             newatgv.Name = fromatgv.Name;
             newatgv.Value = fromatgv.Value;
             newatgv.Notes = fromatgv.Notes;
+            newatgv.Update();
         }
 
         private AttributeConstraint CopyAtConstraint(AttributeConstraint fromatconst, Attribute newat)
@@ -1455,6 +1466,7 @@ namespace CimSyntaxGen
             newatconst.Name = fromatconst.Name;
             newatconst.Type = fromatconst.Type;
             newatconst.Notes = fromatconst.Notes;
+            newatconst.Update();
             return newatconst;
         }
         private Connector creLink(Element fromel, Element profel, Element proftoel, DocMember del, KeyValuePair<long, string> kvp)
@@ -1700,12 +1712,13 @@ namespace CimSyntaxGen
 
         private ConnectorConstraint CopyConConst(ConnectorConstraint fromconst, Connector newcon)
         {
-            ConnectorConstraint newconconst = (ConnectorConstraint)newcon.Constraints.AddNew(fromconst.Name, newcon.Type);
+            ConnectorConstraint newconconst = (ConnectorConstraint)newcon.Constraints.AddNew(fromconst.Name, fromconst.Type);
             newconconst.Update();
             newcon.Constraints.Refresh();
             newconconst.Name = fromconst.Name;
             newconconst.Type = fromconst.Type;
             newconconst.Notes = fromconst.Notes;
+            newconconst.Update();
             return newconconst;
         }
 
@@ -2859,6 +2872,7 @@ namespace CimSyntaxGen
                     {
                         profunionel.StereotypeEx = profunionel.StereotypeEx + ";" + CD.GetUnionStereotype();
                     }
+                    profunionel.Update();
                 }
 
                 //------------------- creation du lien ------------------
@@ -3375,7 +3389,7 @@ namespace CimSyntaxGen
             {
                 if (elt.type != "")
                 {
-                    elt.name = anonymqualif + "_" + elt.name;
+                    elt.name = anonymqualif + "_" + member.name;
                     if (!DicDocEltFromXSDlByName.ContainsKey(elt.name))
                         DicDocEltFromXSDlByName.Add(elt.name, elt);
                 }
