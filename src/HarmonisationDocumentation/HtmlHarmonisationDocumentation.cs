@@ -128,6 +128,8 @@ namespace CimSyntaxGen
             catch (Exception e)
             {
             System.Windows.Forms.MessageBox.Show("An exception occured while reading the DocHtmlIECHeader.txt :" + e.Message);
+            if (docfile != null) docfile.Close();
+            throw;
             }
         } // end of constructor
 
@@ -305,10 +307,10 @@ namespace CimSyntaxGen
              // Then write out the class name
            
 
+            categorie = getEltProfStereo(elt);
+            categorie = (categorie != "") ? " (" + categorie + ") " : "";
             if (elt.Abstract == "1")  //  abstract
             {
-                categorie = getEltProfStereo(elt);
-                categorie = (categorie != "") ? " (" + categorie + ") " : "";
                 str = "<h" + (level + 1).ToString() + " class=\"abstract\"  align=\"left\">" + categorie + elt.Name + " </h" + (level + 1).ToString() + "  >";
                 docfile.WriteLine(str);
 
@@ -1423,7 +1425,7 @@ private void  prodPackage(long packid, string isabstract)
 
 	     if (el.StereotypeEx.Contains("datatype"))
             {
-              str = "Datatype";
+              str = "datatype";
             }      
 
 
@@ -1847,7 +1849,7 @@ private void  prodPackage(long packid, string isabstract)
           Element ele = Main.Repo.GetElementByID((int)classifierid);
           string typ = getTypeElt(ele);
 
-          if (TypeList[typ].Contains((long)ele.ElementID) == false) 
+          if (TypeList.ContainsKey(typ) && TypeList[typ].Contains((long)ele.ElementID) == false) 
             {
               TypeList[typ].Add((long)ele.ElementID);
             }
@@ -1989,7 +1991,7 @@ private void  prodPackage(long packid, string isabstract)
         }
     private static string addSignetFigure()
         {
-                    rgtable= rgtable+ 1;
+                    rgfigure= rgfigure+ 1;
 
             compteursgnt = System.DateTime.Now.Ticks ;
              return "<a name=\"" + basesignet + compteursgnt.ToString() + rgfigure.ToString() + "\">";
@@ -2310,7 +2312,8 @@ private void  prodPackage(long packid, string isabstract)
         // writes the table of the mappings of a class appearing in a harmonisation diagram
         private void prodHarmonisationClass(EA.Element elt, int level)
         {
-            string str = "";
+            string str = "<div class=\"group\">";
+            ToDoc(str, "0");
            
             List<Connector> consassoc = new List<Connector>();
 
@@ -2626,6 +2629,7 @@ private void  prodPackage(long packid, string isabstract)
                         break;
                     }
                 }
+                if (curpack.ParentID == 0) break;
                 curpack = repository.GetPackageByID(curpack.ParentID);
             }
         }

@@ -56,6 +56,8 @@ namespace CimSyntaxGen
             catch (Exception e)
             {
                 System.Windows.Forms.MessageBox.Show("An exception occured while reading the DocHtmlHeader.txt :" + e.Message);
+                if (docfile != null) docfile.Close();
+                throw;
             }
         }
 
@@ -63,7 +65,7 @@ namespace CimSyntaxGen
         public void prodDoc(EA.Repository repo, EA.Package pack)
         {
             docfile.WriteLine("<body>");
-            docfile.WriteLine(" <h1> NORBEREL codelist </h3>");
+            docfile.WriteLine(" <h1> NORBEREL codelist </h1>");
             texte = @"<p class=""myparagraph"">##MXM##</p>";
 
              docfile.WriteLine(texte);
@@ -121,7 +123,9 @@ namespace CimSyntaxGen
         {
             String texte = "";
             
-            string name = enumelt.Name.Replace("List", "");
+            string name = enumelt.Name.EndsWith("List") ? enumelt.Name.Substring(0, enumelt.Name.Length - 4) : enumelt.Name;
+            texte = @"<div class=""group"">";
+            docfile.WriteLine(texte);
             texte = @"<h2 class=""enumerated"">" + name + " enumeration</h2>";
             docfile.WriteLine(texte);
             texte = brpNote(enumelt.Notes);
@@ -210,16 +214,16 @@ namespace CimSyntaxGen
         {
             rgtable++;
             compteursgnt = DateTime.Now.Ticks;
-            return @"<a name=" + '"' + basesignet + compteursgnt.ToString() + rgtable.ToString()  + '"' + ">";
+            return @"<a name=" + '"' + basesignet + compteursgnt.ToString() + rgtable.ToString()  + '"' + "></a>";
         }
 
 
         // <a name="FIG_1"></a>
         static string addSignetFigure()
         {
-            rgtable++;
+            rgfigure++;
             compteursgnt = DateTime.Now.Ticks;
-            return @"<a name=" + '"' + basesignet + compteursgnt.ToString() + rgfigure.ToString()  + '"' + ">";
+            return @"<a name=" + '"' + basesignet + compteursgnt.ToString() + rgfigure.ToString()  + '"' + "></a>";
         }
         string getEnumCode(EA.Attribute at)
         {
