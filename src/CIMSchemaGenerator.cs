@@ -150,6 +150,7 @@ namespace CimSyntaxGen
                         {
                             string tex1 = "Error in treating datatype " + el.Name + " value has a non primitivevalue";
                             MessageBox.Show(tex1);
+                            ct.Attributes.Remove(satt);
                         }
 
                         else
@@ -168,7 +169,7 @@ namespace CimSyntaxGen
                                 XmlSchemaSimpleTypeRestriction str0 = new XmlSchemaSimpleTypeRestriction();
                                 if (stt0 != "")
                                 {
-                                    str0.BaseTypeName = new XmlQualifiedName( mapforprimitivetypes[stt0], NS_XSD);
+                                    str0.BaseTypeName = new XmlQualifiedName( stt0, NS_XSD);
                                     sst0.Content = str0;
                                     satt.SchemaType = sst0;
                                     satt.Name = "v";

@@ -538,7 +538,7 @@ namespace CimSyntaxGen
                         break;
                     }
                 }
-                if (versiri == "") throw new Exception("versionIRI attribute not found in versionIRI");
+                if (strheader == "") throw new Exception("versionIRI attribute not found in versionIRI");
             }
             catch (Exception e)
             {
@@ -1319,7 +1319,7 @@ namespace CimSyntaxGen
                 }
                 else
                 {
-                    if (ssels != "#" || ssels != NS_J0)
+                    if (ssels != "#" && ssels != NS_J0)
                     {
                         ref_espace_de_nommage = ssels;
                     }
@@ -1744,7 +1744,8 @@ namespace CimSyntaxGen
                             }
                             catch
                             {
-                                Console.WriteLine("copy is not allowed, which was not expected.");
+                                MessageBox.Show("copy is not allowed, which was not expected.");
+                                destination = "";
                             }
                         }
                     }
@@ -2429,8 +2430,9 @@ namespace CimSyntaxGen
                 }
                 return resultat;
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Main.reportlog.WriteLine("Error in traitclass for " + elem.Name + " " + e.Message);
                 return false;
             }
         }
@@ -2444,8 +2446,8 @@ namespace CimSyntaxGen
         /// <returns></returns>
         public bool traitAttribute(Element elem, Attribute attribute, Dictionary<string, TextWriter> dictw)
         {
-            if ((getPublishable(elem.StereotypeEx) == 0) ||
-                (getPublishable(elem.StereotypeEx) == 2)) // non exportable
+            if ((getPublishable(attribute.StereotypeEx) == 0) ||
+                (getPublishable(attribute.StereotypeEx) == 2)) // non exportable
             {
                 return false;
             }
@@ -2568,15 +2570,11 @@ namespace CimSyntaxGen
                     {
                         throw new Exception("traitconnector 2 identical endassociation stereotypes");
                     }
-                    if (csels != ssels)
-                    {
-                        throw new Exception("traitconnector 2 identical endassociation stereotypes");
-                    }
                     ref_espace_de_nommage = csels;
                 }
                 else
                 {
-                    if (ssels == "#" || ssels == NS_J0)
+                    if (ssels != "#" && ssels != NS_J0)
                     {
                         ref_espace_de_nommage = ssels;
                     }
@@ -2710,8 +2708,8 @@ namespace CimSyntaxGen
                     {
                         twWriteLine(specialCharactersFilter(destend.RoleNote), ElemAttrExports);
                     }
-                    twWriteLine("\t<rdfs:domain rdf:resource=\"" + ref_espace_de_nommage + supplierElem.Name + "\"/>", ElemAttrExports);
-                    twWriteLine("\t<rdfs:range rdf:resource=\"" + ref_espace_de_nommage + clientElem.Name + "\"/>", ElemAttrExports);
+                    twWriteLine("\t<rdfs:domain rdf:resource=\"" + ssels + supplierElem.Name + "\"/>", ElemAttrExports);
+                    twWriteLine("\t<rdfs:range rdf:resource=\"" + csels + clientElem.Name + "\"/>", ElemAttrExports);
 
                     if (origend.Role != "")
                     {
@@ -2767,7 +2765,7 @@ namespace CimSyntaxGen
             }
 
             var elemExports = getExportable(elem.StereotypeEx);
-            var memberExports = getExportable(elem.StereotypeEx, elemExports);
+            var memberExports = getExportable(member.StereotypeEx, elemExports);
 
             ConstDefinition CD = new ConstDefinition();
             bool resultat = false;
@@ -2925,7 +2923,7 @@ namespace CimSyntaxGen
                 {
                     continue;
                 }
-                if (isInProfile(elem,card)==false)
+                if (isInProfile(Main.Repo.GetElementByID(conec.ClientID),card)==false)
                 {
                     continue;
                 }

@@ -7,6 +7,15 @@ namespace CimSyntaxGen
 {
 	// Classes supporting Json syntax side generation  
 
+	static class JsonText
+	{
+		// the characters a JSON string does not take as they are
+		public static string Escape(object text)
+		{
+			return (text + "").Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "\\r").Replace("\t", "\\t");
+		}
+	}
+
 	public class JsonArray<TValue> : JsonBase
 	{
 		private string name;
@@ -63,7 +72,7 @@ namespace CimSyntaxGen
 			string str = "";
 			if (name.Length > 0)
 			{ 
-				str = QUOTES + name + QUOTES + COLON;
+				str = QUOTES + JsonText.Escape(name) + QUOTES + COLON;
 			}
 			str += START;
 
@@ -77,7 +86,7 @@ namespace CimSyntaxGen
 				}
 				if (elemType == typeof(string))
 				{ 
-					str += QUOTES + elemList[i] + QUOTES;
+					str += QUOTES + JsonText.Escape(elemList[i]) + QUOTES;
 				}
 				else if (elemType == typeof(JsonBase))
 				{ 
@@ -93,7 +102,7 @@ namespace CimSyntaxGen
 					str += ",";
 				}
 			}
-			
+			str = str.TrimEnd(',');
 			str += END;
 			return str;
 		}
@@ -123,10 +132,10 @@ namespace CimSyntaxGen
 					  public string AsString()
 			  { 
 						  System.Type type = typeof(TValue);
-						  string kv = QUOTES + name + QUOTES + COLON;
+						  string kv = QUOTES + JsonText.Escape(name) + QUOTES + COLON;
 						  if (type == typeof(string))
 				  { 
-							  return kv + QUOTES + value + QUOTES;
+							  return kv + QUOTES + JsonText.Escape(value) + QUOTES;
 						  }
 						  else if (type == typeof(bool))
 				  {
@@ -224,7 +233,7 @@ namespace CimSyntaxGen
 			string str = "";
 			if (name.Length > 0)
 			{ 
-				str = QUOTES + name + QUOTES + COLON;
+				str = QUOTES + JsonText.Escape(name) + QUOTES + COLON;
 			}
 			str += START_CURLY;
 
