@@ -608,7 +608,7 @@ namespace CimSyntaxGen
 				line = at.Type;
 			}
 			else {
-				line = ((Element)Main.Repo.GetElementByID(at.ClassifierID)).Name;
+				line = Main.Repo.GetElementByID(at.ClassifierID).Name;
 			}
 			line = "<a href=\"#"+line+"\">" + line + "</a>" ;
 			ToDoc(line,isabstract);
@@ -966,13 +966,13 @@ namespace CimSyntaxGen
 			string stringNote ="";
 			if (elt.Type=="Note")
 			{
-				Element noteelt = (Element)repository.GetElementByID((int)id_dep_targ);
+				Element noteelt = repository.GetElementByID((int)id_dep_targ);
 				stringNote = noteelt.Notes;
 			}
 			else {
 				if (id_dep_targ!=0)
 				{
-					Element noteelt = (Element)Main.Repo.GetElementByID((int)id_dep_targ);
+					Element noteelt = Main.Repo.GetElementByID((int)id_dep_targ);
 					stringNote = noteelt.Notes;
 				}
 			}
@@ -989,11 +989,11 @@ namespace CimSyntaxGen
 		 * */
 		private void prodPackage(Int64 packid,string isabstract)
 		{
-			EA.Collection colim = ((Package)Main.Repo.GetPackageByID((int)packid)).Diagrams;
+			EA.Collection colim = Main.Repo.GetPackageByID((int)packid).Diagrams;
 			string namim ="" ;
 			if (colim.Count > 0) {
 				if (!dicPackim.ContainsKey(packid)) {
-					string namimpack =((Package)Main.Repo.GetPackageByID((int)packid)).Name;
+					string namimpack = Main.Repo.GetPackageByID((int)packid).Name;
 					namim = Path.GetFileName(nomrepimages)+"\\"+namimpack+XMLP.GetXmlValueConfig("ImageExt");
 					if (colim.Count > 0) {
 						for (short i = 0; i < colim.Count; i++) {
@@ -1016,10 +1016,10 @@ namespace CimSyntaxGen
 					string line = "<p class=\"package\">";
 					string imn = dicPackim[packid];
 					line = line+ "<a href=\""+ imn + "\" "+"target=\"_blanc\">";
-					line = line+ ((Package)Main.Repo.GetPackageByID((int)packid)).Name + " </a></p>";
+					line = line+ Main.Repo.GetPackageByID((int)packid).Name + " </a></p>";
 					ToDoc(line,isabstract);
 				} catch (Exception e) {
-					MessageBox.Show("problem acces of dicPackim or dicPackid du package "+((Package)Main.Repo.GetPackageByID((int)packid)).Name+","+e.Message);
+					MessageBox.Show("problem acces of dicPackim or dicPackid du package "+ Main.Repo.GetPackageByID((int)packid).Name+","+e.Message);
 				}
 			}
 		}
@@ -1448,7 +1448,7 @@ namespace CimSyntaxGen
 				toreturn = errorCondition;
 				reportlog.WriteLine(" warning attempt to treat a classifier which is 0, check that the types of your attributes are properly bound to a valid class");
 			} else {
-				Element elclass = (Element)Main.Repo.GetElementByID((int)classifierid);
+				Element elclass = Main.Repo.GetElementByID((int)classifierid);
 				string typelt  = getTypeElt(elclass);
 				if (TypeList.ContainsKey(typelt)&& !TypeList[typelt].Contains(elclass.ElementID)) {
 					TypeList[typelt].Add(elclass.ElementID);
@@ -1468,7 +1468,7 @@ namespace CimSyntaxGen
 							reportlog.WriteLine(warntext);
 						}						
 					} else {
-						Element meele = (Element)Main.Repo.GetElementByID(tatrb.ClassifierID);
+						Element meele = Main.Repo.GetElementByID(tatrb.ClassifierID);
 						warntext = traitClassifierID(tatrb.ClassifierID);
 						if (warntext == errorCondition) {
 							warntext = errorCondition+ "the classifiet in 0 fot "+ tatrb.Name+" in classe="+meele.Name;
@@ -1478,7 +1478,7 @@ namespace CimSyntaxGen
 				}
 			}
 			if (toreturn != errorCondition) {
-				toreturn = ((Element)Main.Repo.GetElementByID((int)classifierid)).Name;
+				toreturn = Main.Repo.GetElementByID((int)classifierid).Name;
 			}
 			return toreturn;
 		}

@@ -229,19 +229,17 @@ namespace CimSyntaxGen
 
 			List<Element> TempProfileclasses3 = new List<Element>();
 			TempProfileclasses3 = ProfileClasses.FindAll(HasNotClassStereotype);
-			List<Element> legumes2 = new List<Element>();
-			List<long> legumelibres2 = new List<long>();
+			List<Element> activeclasses = new List<Element>();
 			foreach (Element el in TempProfileclasses3)
 			{
 				if (el.IsActive)
 				{
-					String distr = el.Name;
                     {
-						legumes2.Add(el);
+						activeclasses.Add(el);
                     }
 				}
 			}
-			foreach (Element ff in legumes2)
+			foreach (Element ff in activeclasses)
 			{
 				TempProfileclasses3.Remove(ff);
 			}
@@ -249,7 +247,7 @@ namespace CimSyntaxGen
 			TempProfileclasses3.Sort(RDFutilitaires.CompareElementsbyName);
 			docfile.WriteLine("<h3>Detailed " + pack.Name + "</h3>");
 
-			foreach (Element el in legumes2)
+			foreach (Element el in activeclasses)
 			{
 				prodClass(el, true);
 			}
@@ -314,25 +312,7 @@ namespace CimSyntaxGen
 				
                 if (this.TypeList["datatype"].Count > 0)
                 {
-                    List<String> tyyy = new List<string>();
-                    List<String> tyrr = new List<string>();
-
-
-                    foreach (long llt in this.TypeList["datatype"])
-                    {
-                        tyyy.Add(repo.GetElementByID((Int32)llt).Name);
-
-                    }
                     this.TypeList["datatype"].Sort(RDFutilitaires.CompareElementIDsbyName);
-
-                    {
-                        foreach (long llt in this.TypeList["datatype"])
-                        {
-
-                            tyrr.Add(repo.GetElementByID((Int32)llt).Name);
-                        }
-
-                    }
                 }
 				if (!iec)
 				{
@@ -462,19 +442,17 @@ namespace CimSyntaxGen
 
 			List<Element> TempProfileclasses3 = new List<Element>();
 			TempProfileclasses3 = ProfileClasses.FindAll(HasNotClassStereotype);
-			List<Element> legumes2 = new List<Element>();
-			List<long> legumelibres2 = new List<long>();
+			List<Element> activeclasses = new List<Element>();
 			foreach (Element el in TempProfileclasses3)
 			{
 				if (el.IsActive)
 				{
-					String distr = el.Name;
 					{
-						legumes2.Add(el);
+						activeclasses.Add(el);
 					}
 				}
 			}
-			foreach (Element ff in legumes2)
+			foreach (Element ff in activeclasses)
 			{
 				TempProfileclasses3.Remove(ff);
 			}
@@ -482,7 +460,7 @@ namespace CimSyntaxGen
 			TempProfileclasses3.Sort(RDFutilitaires.CompareElementsbyName);
 			docfile.WriteLine("<h1>Detailed " + lepackage.Name + "</h1>");
 
-			foreach (Element el in legumes2)
+			foreach (Element el in activeclasses)
 			{
 				prodClass(el, true);
 			}
@@ -1011,7 +989,6 @@ namespace CimSyntaxGen
 					if (elt.ClassifierID != 0)
                     {
 						Element asstyp = Main.Repo.GetElementByID(elt.ClassifierID);
-						string nn = asstyp.Name;
 						if (asstyp.StereotypeEx.Contains(this.CD.GetCompoundStereotype()) && !this.TypeList["compound"].Contains(asstyp.ElementID))
                         {
 							this.TypeList["compound"].Add(asstyp.ElementID);
@@ -1354,7 +1331,6 @@ namespace CimSyntaxGen
 			docfile.WriteLine(texte);
 			prodAttributeEntete("0");
 			
-			List<EA.Attribute> ttrr = new List<EA.Attribute>();
 			Boolean otherone = false;
 			foreach (EA.Attribute att in dataelt.Attributes)
 			{
@@ -2060,7 +2036,7 @@ namespace CimSyntaxGen
 						String card = getOtherEndCardinality(el, con);
 						ConnectorEnd otheren = ((ConnectorEnd)RDFutilitaires.getOtherend(el,con)[0]);
 						if (((card == "1") || (card == "1..1") || (card == "0..1")) || 
-						    ((otheren as ConnectorEnd).Navigable == "Navigable"))
+						    (otheren.Navigable == "Navigable"))
 						{
 							sortie = true;
 							break;
@@ -2085,8 +2061,8 @@ namespace CimSyntaxGen
 				{
 					con_to_elt = con.ClientEnd;
 				}
-				retour = (con_to_elt as ConnectorEnd).Cardinality;
-				String nom = (con_to_elt as ConnectorEnd).Role;
+				retour = con_to_elt.Cardinality;
+				String nom = con_to_elt.Role;
 			}
 			return retour;
 		}

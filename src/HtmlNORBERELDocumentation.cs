@@ -115,7 +115,6 @@ namespace CimSyntaxGen
     public void prodDoc(Repository repo)
     {
       EA.Package ProfPack = repo.GetTreeSelectedPackage();
-      string s = "";
       // entete document ouverture du body
       docfile.WriteLine("<body>");
       // remplissage de la table des niveaux des packages
@@ -287,20 +286,20 @@ namespace CimSyntaxGen
       // les notes elt atachees aux classes
       if (elt.Connectors.Count > 0)
       {
-        bool fristnote = false; 
+        bool firstnote = false; 
         foreach (EA.Connector origincon in elt.Connectors)
         {
           if (origincon.Type == "NoteLink")
           {
-            if (!fristnote)
+            if (!firstnote)
             {
-              fristnote = true;
+              firstnote = true;
               line = "<p class=\"myparagraph\">";
               this.ToDoc(line, "0");
             }
             
             this.prodNote(elt, origincon, "0");
-            if (fristnote)
+            if (firstnote)
             {
               line = "</p>";
               this.ToDoc(line, "0");
@@ -332,7 +331,7 @@ namespace CimSyntaxGen
         this.ToDoc(line, "0");
         line = "<p align=\"center\" class=\"mytable-title\">" + addSignetTable()+"Table  !#</a>";
         
-        string nompack = ((Package)this.repository.GetPackageByID((int)elt.PackageID)).Name;
+        string nompack = this.repository.GetPackageByID(elt.PackageID).Name;
         line +=" - Attributes of " + nompack + "::" + elt.Name;
         line += "</p>";
         this.ToDoc(line, "0");
@@ -348,7 +347,7 @@ namespace CimSyntaxGen
         {
           foreach (long gen in MothersStack)
           {
-            elem = (EA.Element)Main.Repo.GetElementByID((int)gen);
+            elem = Main.Repo.GetElementByID((int)gen);
             foreach (EA.Attribute attrib in elem.Attributes)
             {
               this.prodInheritedAttribute(elem, attrib,"0");
@@ -390,7 +389,7 @@ namespace CimSyntaxGen
           Dictionary<EA.Connector, EA.Element> associnher= new Dictionary<EA.Connector,Element>();
           foreach (long gen in MothersStack)
           {
-            elem = (EA.Element)Main.Repo.GetElementByID((int)gen);
+            elem = Main.Repo.GetElementByID((int)gen);
             string eltname = elem.Name;
             foreach (EA.Connector con in elem.Connectors)
             {
@@ -472,7 +471,7 @@ namespace CimSyntaxGen
       // si la class de l'attribut n'est pas une classe primitive pas de pb
       if (at.ClassifierID != 0)
       {
-        string s = elt.Name + "|" + ((EA.Element)(this.repository.GetElementByID(at.ClassifierID))).Name + "|" + ((EA.Element)(this.repository.GetElementByID(at.ClassifierID))).Stereotype;
+        string s = elt.Name + "|" + this.repository.GetElementByID(at.ClassifierID).Name + "|" + this.repository.GetElementByID(at.ClassifierID).Stereotype;
         if (at.Default != "")
         {
             if (at.IsConst)
@@ -536,7 +535,7 @@ namespace CimSyntaxGen
       }
       else
       {
-        line = ((Element)Main.Repo.GetElementByID(at.ClassifierID)).Name;
+        line = Main.Repo.GetElementByID(at.ClassifierID).Name;
       }
       if (XMLP.GetXmlValueConfig("NorberelKeepHyperlinks") == "Checked")
       {
@@ -641,7 +640,7 @@ namespace CimSyntaxGen
           this.ToDoc(line, "0");
         
             line = "<p align=\"center\" class=\"mytable-title\">"+addSignetTable()+"Table  !#</a>";
-            string nompack = ((Package)this.repository.GetPackageByID((int)elt.PackageID)).Name;
+            string nompack = this.repository.GetPackageByID(elt.PackageID).Name;
             line += " - Association ends of " + nompack + "::"+ elt.Name +" with other classes"; 
             line +="</p>";
             this.ToDoc(line, "0");
@@ -757,7 +756,7 @@ namespace CimSyntaxGen
             this.ToDoc(line, "0");
            
             line = "<p align=\"center\" class=\"mytable-title\">"+addSignetTable()+"Table  !#</a>";
-            string nompack = ((Package)this.repository.GetPackageByID((int)elt.PackageID)).Name;
+            string nompack = this.repository.GetPackageByID(elt.PackageID).Name;
             line += " - Association ends of " + nompack + "::" + elt.Name + " with other classes";
             line += "</p>";
             this.ToDoc(line, "0");
@@ -917,7 +916,7 @@ namespace CimSyntaxGen
         }
       }
       line = "<p class=\"myparagraph\"> !# shows all attributes of "+ dataelt.Name + ".";
-      string nompack = ((Package)this.repository.GetPackageByID((int)dataelt.PackageID)).Name;
+      string nompack = this.repository.GetPackageByID(dataelt.PackageID).Name;
       line +="</p>";
       docfile.WriteLine(line);
       line = "<p class=\"mytable-title\">" + addSignetTable()+"Table  !#</a>";
@@ -975,7 +974,7 @@ namespace CimSyntaxGen
       line = "" + brpNote(dataelt.Notes) + "" ;
       docfile.WriteLine(line);
       line = "<p class=\"myparagraph\"> !# shows all attributes of " + dataelt.Name + ".";
-      string nompack = ((Package)this.repository.GetPackageByID((int)dataelt.PackageID)).Name;
+      string nompack = this.repository.GetPackageByID(dataelt.PackageID).Name;
       line += "</p>";
       docfile.WriteLine(line);
       line = "<p align=\"center\" class=\"mytable-title\">" + addSignetTable()+"Table  !#</a>";
@@ -1019,7 +1018,7 @@ namespace CimSyntaxGen
       string line = "";
       if (noteclassleid != 0)
       {
-        line = ((EA.Element)Main.Repo.GetElementByID((int)noteclassleid)).Notes;
+        line = Main.Repo.GetElementByID((int)noteclassleid).Notes;
       }
       line.ToCharArray();
       string s = line;
@@ -1032,8 +1031,8 @@ namespace CimSyntaxGen
     /// </summary>
     private void prodPackage(long packid, string isabstract)
     {
-      string packname = ((Package)this.repository.GetPackageByID((int)packid)).Name;
-      EA.Collection mycol = ((EA.Package)Main.Repo.GetPackageByID((int)packid)).Diagrams;
+      string packname = this.repository.GetPackageByID((int)packid).Name;
+      EA.Collection mycol = Main.Repo.GetPackageByID((int)packid).Diagrams;
       if (mycol.Count <= 0)
       {
         return;
@@ -1041,8 +1040,8 @@ namespace CimSyntaxGen
       // on stocke les bmps
       if (!this.dicPackim.ContainsKey(packid))
       {
-        string pname = ((EA.Package)Main.Repo.GetPackageByID((int)packid)).Name;
-        string ymageName = System.IO.Path.GetFileName(nomrepimages) + "\\" + pname + this.XMLP.GetXmlValueConfig("ImageExt");
+        string pname = Main.Repo.GetPackageByID((int)packid).Name;
+        string imageName = System.IO.Path.GetFileName(nomrepimages) + "\\" + pname + this.XMLP.GetXmlValueConfig("ImageExt");
 
         if (mycol.Count > 0)
         {
@@ -1050,7 +1049,7 @@ namespace CimSyntaxGen
           string pguid = ((EA.Diagram)mycol.GetAt(0)).DiagramGUID;
           for (short idiag = 0; idiag < mycol.Count; idiag++)
           {
-            ymageName = nomrepimages + "\\" + pname + "_"+((EA.Diagram)mycol.GetAt(idiag)).Name + this.XMLP.GetXmlValueConfig("ImageExt");
+            imageName = nomrepimages + "\\" + pname + "_"+((EA.Diagram)mycol.GetAt(idiag)).Name + this.XMLP.GetXmlValueConfig("ImageExt");
             if (idiag == 0)
             {
               string ns = System.IO.Path.GetFileName(nomrepimages) + "\\" + pname + "_" + ((EA.Diagram)mycol.GetAt(idiag)).Name + this.XMLP.GetXmlValueConfig("ImageExt");
@@ -1059,13 +1058,13 @@ namespace CimSyntaxGen
             
             if (this.XMLP.GetXmlValueConfig("ImageExt") == ".emf")
             {
-              ((EA.Project)this.project).PutDiagramImageToFile(((EA.Diagram)mycol.GetAt(idiag)).DiagramGUID, ymageName, 0);
+              this.project.PutDiagramImageToFile(((EA.Diagram)mycol.GetAt(idiag)).DiagramGUID, imageName, 0);
             }
             else
             {
-              ((EA.Project)this.project).PutDiagramImageToFile(((EA.Diagram)mycol.GetAt(idiag)).DiagramGUID, ymageName, 1);
+              this.project.PutDiagramImageToFile(((EA.Diagram)mycol.GetAt(idiag)).DiagramGUID, imageName, 1);
             }
-            ((EA.Repository)this.repository).CloseDiagram(((EA.Diagram)mycol.GetAt(idiag)).DiagramID);
+            this.repository.CloseDiagram(((EA.Diagram)mycol.GetAt(idiag)).DiagramID);
           }
         }
       }
@@ -1074,13 +1073,13 @@ namespace CimSyntaxGen
       {
         //ecriture des images de paquets
         string line = "<p class=\"package\">";
-          line += ((Package)Main.Repo.GetPackageByID((int)packid)).Name + "</p>";
+          line += Main.Repo.GetPackageByID((int)packid).Name + "</p>";
           ToDoc(line,isabstract);
-        this.prodDiagrams(((EA.Repository)Main.Repo).GetPackageByID((int)packid));
+        this.prodDiagrams(Main.Repo.GetPackageByID((int)packid));
       }
       catch (Exception e)
       {
-        MessageBox.Show("problem acces of dicPackim or dicPackid du package " + ((EA.Package)Main.Repo.GetPackageByID((int)packid)).Name + "," + e.Message);
+        MessageBox.Show("problem acces of dicPackim or dicPackid du package " + Main.Repo.GetPackageByID((int)packid).Name + "," + e.Message);
       }
     }
     // produit les bmp de toutes les classes
@@ -1088,7 +1087,6 @@ namespace CimSyntaxGen
     {
       string fullname="";
       string pn="";
-      string packname = "";
       if (XMLP.GetXmlValueConfig("NorberelKeepClassDiagrams") != "Checked")
       {
         return;
@@ -1096,11 +1094,11 @@ namespace CimSyntaxGen
       {
        // estimation du nom du diagramme de la class consideree
         try {
-          pn = ((EA.Package)Main.Repo.GetPackageByID((int)elt.PackageID)).Name;
+          pn = Main.Repo.GetPackageByID(elt.PackageID).Name;
           }
         catch (Exception e)
       {
-        MessageBox.Show("problem acces of  dicPackid du package " + ((EA.Package)Main.Repo.GetPackageByID((int)elt.PackageID)).Name + "," + e.Message);
+        MessageBox.Show("problem acces of  dicPackid du package " + Main.Repo.GetPackageByID(elt.PackageID).Name + "," + e.Message);
       }
       // recup des diagrames
       EA.Collection mycol = elt.Diagrams;
@@ -1110,8 +1108,8 @@ namespace CimSyntaxGen
         for (short idiag = 0; idiag < mycol.Count; idiag++)
         {
           fullname = nomrepimages + "\\" + pn + "_" + elt.Name + "_" + ((EA.Diagram)mycol.GetAt(idiag)).Name + ".bmp";
-          ((EA.Project)this.project).PutDiagramImageToFile(((EA.Diagram)mycol.GetAt(idiag)).DiagramGUID, fullname, 1);
-          ((EA.Repository)this.repository).CloseDiagram(((EA.Diagram)mycol.GetAt(idiag)).DiagramID);
+          this.project.PutDiagramImageToFile(((EA.Diagram)mycol.GetAt(idiag)).DiagramGUID, fullname, 1);
+          this.repository.CloseDiagram(((EA.Diagram)mycol.GetAt(idiag)).DiagramID);
         }
       }
       }
@@ -1701,14 +1699,14 @@ namespace CimSyntaxGen
       }
       else
       {
-        EA.Element ell = (EA.Element)Main.Repo.GetElementByID((int)classifierid);
+        EA.Element ell = Main.Repo.GetElementByID((int)classifierid);
         string ss = ell.Name + " || " + ell.StereotypeEx;
         string typestr = this.getTypeElt(ell);
         if (this.TypeList.ContainsKey(typestr) && !(this.TypeList[typestr].Contains(ell.ElementID)))
         {
           this.TypeList[typestr].Add(ell.ElementID);
         }
-        if (!(this.dejatrouvee.Contains((long)classifierid)))
+        if (!(this.dejatrouvee.Contains(classifierid)))
         {
           this.dejatrouvee.Add(classifierid);
           // on traite lee type et pas les alias qui n'ont pas de type en general. ou alors c'est une erreur
@@ -1737,7 +1735,7 @@ namespace CimSyntaxGen
               }
               else
               {
-                Element xm = (Element)((Repository)Main.Repo).GetElementByID((int)at.ClassifierID);
+                Element xm = Main.Repo.GetElementByID(at.ClassifierID);
                 string cp = traitClassifierID(at.ClassifierID);
                 if (cp == erreur)
                 {
@@ -1752,7 +1750,7 @@ namespace CimSyntaxGen
       //-----------------------------------------------------------------------------
       if (retour != erreur)
       {
-        retour = ((EA.Element)Main.Repo.GetElementByID((int)classifierid)).Name;
+        retour = Main.Repo.GetElementByID((int)classifierid).Name;
       }
       return retour;
     }
@@ -1766,7 +1764,6 @@ namespace CimSyntaxGen
       newsections = new List<string>();
       int s = 0;
       EA.Element ell;
-      string line = "";
       // il y av t"il des types collect"s
       foreach (string key in this.TypeList.Keys)
       {
@@ -1787,7 +1784,7 @@ namespace CimSyntaxGen
         {
           if (Tvalue != 0)
           {
-            ell = (EA.Element)this.repository.GetElementByID((int)Tvalue);
+            ell = this.repository.GetElementByID((int)Tvalue);
           }
           if (key == "primitive")
           {
@@ -1821,7 +1818,6 @@ namespace CimSyntaxGen
     private string brpNote(String ss)
     {
       string chaine = "";
-      string apr = "<p class=\"myparagraph\">";
       string[] lines = ss.Split('\n');
       for (int ii = 0; ii < lines.Length; ii++)
       {
@@ -1859,7 +1855,6 @@ namespace CimSyntaxGen
     }
     private void prodAttributeEntete(string isabstract)
     {
-      string t=""; 
       string line = "<tr>";
       ToDoc(line,isabstract);
       line = "<td>";
@@ -1892,7 +1887,6 @@ namespace CimSyntaxGen
     }
     private void prodEnumEntete(string isabstract)
     {
-      string t = "";
       string line = "<tr>";
       ToDoc(line,isabstract);
       line = "<td>";
@@ -1927,19 +1921,19 @@ namespace CimSyntaxGen
       try
       {
         string s = "";
-        string sn = ((EA.Package)pack).Name;
+        string sn = pack.Name;
         string fullname = "";
-        if (((EA.Package)pack).Diagrams.Count != 0)
+        if (pack.Diagrams.Count != 0)
         {
-          s = "<h2> Diagram  " + ((EA.Package)pack).Name + "</h2>";
+          s = "<h2> Diagram  " + pack.Name + "</h2>";
           this.ToDoc(s, "0");
           // l'impression des images de diagrammes du packet
-          foreach (EA.Diagram dia in ((EA.Package)pack).Diagrams)
+          foreach (EA.Diagram dia in pack.Diagrams)
           {
             string gid = dia.DiagramGUID;
             fullname = nomrepimages + "\\" + sn + "_" + dia.Name + ".bmp";
-            ((EA.Project)this.project).PutDiagramImageToFile(gid, fullname, 1);
-            ((EA.Repository)this.repository).CloseDiagram(dia.DiagramID);
+            this.project.PutDiagramImageToFile(gid, fullname, 1);
+            this.repository.CloseDiagram(dia.DiagramID);
             docfile.WriteLine("<p class=\"myparagraph\">!# shows the diagram. </p> ");
             docfile.WriteLine("<p align=\"center\" >");
             s = "<img  src=\"" + nomrepimages + "\\" + sn + "_" + dia.Name + ".bmp\" border=\"0\"  width=\"80%\"  alt=\"\">";
@@ -1969,22 +1963,22 @@ namespace CimSyntaxGen
       try
       {
         string s = "";
-        string sn = ((EA.Package)pack).Name;
+        string sn = pack.Name;
         string fullname = "";
-        if (((EA.Package)pack).Diagrams.Count != 0)
+        if (pack.Diagrams.Count != 0)
         {
           // l'impression des images de diagrammes du packet
-          foreach (EA.Diagram dia in ((EA.Package)pack).Diagrams)
+          foreach (EA.Diagram dia in pack.Diagrams)
           {
             string gid = dia.DiagramGUID;
             fullname = nomrepimages + "\\" + sn + "_" + dia.Name + this.XMLP.GetXmlValueConfig("ImageExt");
             if (XMLP.GetXmlValueConfig("ImageExt") == ".emf")
             {
-              ((EA.Project)this.project).PutDiagramImageToFile(gid, fullname, 0);
+              this.project.PutDiagramImageToFile(gid, fullname, 0);
             }
             else
             {
-              ((EA.Project)this.project).PutDiagramImageToFile(gid, fullname, 1);
+              this.project.PutDiagramImageToFile(gid, fullname, 1);
             }
             docfile.WriteLine("<p class=\"myparagraph\">!# shows the diagram. </p> ");
             docfile.WriteLine("<p  align=\"center\">");
@@ -1995,13 +1989,13 @@ namespace CimSyntaxGen
             docfile.WriteLine("<p align=\"center\" class=\"myfigure-title\">" + addSignetFigure() + "Figure !#</a>  - diagram " + dia.Name + "</p>");
             s = "<p class=\"myparagraph\">" + brNote(dia.Notes) + "</p>" ;
              ToDoc(s, "0");
-             ((EA.Repository)this.repository).CloseDiagram(dia.DiagramID);
+             this.repository.CloseDiagram(dia.DiagramID);
           }
         }
       }
       catch (System.Exception e)
       {
-        MessageBox.Show(" Isuues in creating package diagram files " + ((EA.Package)pack).Name + " :\n " + e.Message);
+        MessageBox.Show(" Isuues in creating package diagram files " + pack.Name + " :\n " + e.Message);
       }
     }
     /// <summary>
@@ -2020,7 +2014,7 @@ namespace CimSyntaxGen
       dicPackLevel.Add(pack.PackageID, level);
       foreach(EA.Package np in pack.Packages)
       {
-        if (!dicPackLevel.ContainsKey(((EA.Package)np).PackageID))
+        if (!dicPackLevel.ContainsKey(np.PackageID))
         {
           buildDicPackLevel(np, newlevel);
         }
@@ -2044,10 +2038,10 @@ namespace CimSyntaxGen
         ConnectorEnd cone = bcon.ClientEnd;
         ConnectorEnd coneOther = bcon.SupplierEnd;
 
-        messs[0] = ((EA.Package)repo.GetPackageByID(client.PackageID)).Name + "::\n" + client.Name + "." + cone.Role;
+        messs[0] = repo.GetPackageByID(client.PackageID).Name + "::\n" + client.Name + "." + cone.Role;
         messs[0] += "[" + cone.Cardinality + "]";
 
-        messs[1] = ((EA.Package)repo.GetPackageByID(supplier.PackageID)).Name + "::\n" + supplier.Name + "." + coneOther.Role;
+        messs[1] = repo.GetPackageByID(supplier.PackageID).Name + "::\n" + supplier.Name + "." + coneOther.Role;
         messs[1] += "[" + coneOther.Cardinality + "]";
         
       }
