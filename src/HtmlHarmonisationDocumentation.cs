@@ -610,7 +610,7 @@ if (newatt ==true)
         }
         else
         {
-            str = Main.Repo.GetElementByID((int)at.ClassifierID).Name;
+            str = Main.Repo.GetElementByID(at.ClassifierID).Name;
         }
         if (this.XMLP.GetXmlValueConfig("NorberelKeepHyperlinks") == "Checked")
         {
@@ -1596,7 +1596,7 @@ private void  prodPackage(long packid, string isabstract)
         string rest = "";
         foreach (string s in SubprofilesStereos)
         {           
-             if (  RDFLAutilitaires.StereoExContainsStereo(((Element)elt).StereotypeEx,s))
+             if (  RDFLAutilitaires.StereoExContainsStereo(elt.StereotypeEx,s))
               {
                 rest = s;
                 break;
@@ -1611,7 +1611,7 @@ private void  prodPackage(long packid, string isabstract)
            string rest = "";
            foreach (string s in SubprofilesStereos)
            {
-             if (  RDFLAutilitaires.StereoExContainsStereo(((Connector)con).StereotypeEx,s))
+             if (  RDFLAutilitaires.StereoExContainsStereo(con.StereotypeEx,s))
                {
                 rest  = s;
                  break;
@@ -1849,9 +1849,9 @@ private void  prodPackage(long packid, string isabstract)
           Element ele = Main.Repo.GetElementByID((int)classifierid);
           string typ = getTypeElt(ele);
 
-          if (TypeList.ContainsKey(typ) && TypeList[typ].Contains((long)ele.ElementID) == false) 
+          if (TypeList.ContainsKey(typ) && TypeList[typ].Contains(ele.ElementID) == false) 
             {
-              TypeList[typ].Add((long)ele.ElementID);
+              TypeList[typ].Add(ele.ElementID);
             }
 
           if (dejatrouvee.Contains(classifierid) == false)
@@ -2289,9 +2289,9 @@ private void  prodPackage(long packid, string isabstract)
                         (el.StereotypeEx != "Compound") &&
                         (el.StereotypeEx != "SAS") &&
                         (el.StereotypeEx != "61850")) &&
-                        (possibleclasses.Contains((long)el.ElementID) == false))
+                        (possibleclasses.Contains(el.ElementID) == false))
                     {
-                        possibleclasses.Add((long)el.ElementID);
+                        possibleclasses.Add(el.ElementID);
                     }
                     
                 }
@@ -2556,7 +2556,7 @@ private void  prodPackage(long packid, string isabstract)
                             Element objelt = repository.GetElementByID(dobj.ElementID);
                             Package objpack = repository.GetPackageByID(objelt.PackageID);
                             reportlog.WriteLine("Harmonisation:    pack::Ojectelem=" + objpack.Name + "::" + objelt.Name);
-                            if (PossibleClasses.Contains((long)dobj.ElementID))
+                            if (PossibleClasses.Contains(dobj.ElementID))
                             {
                                 Element possible = repository.GetElementByID(dobj.ElementID);
                                 reportlog.WriteLine("Harmonisation:    element retenu=" + possible.Name);
