@@ -421,10 +421,10 @@ namespace CimSyntaxGen
                 XmlNode xmlnode = xmldoc.DocumentElement;
                 XmlNode nodeschema = xmlnode.SelectSingleNode("//xs:schema", nsmgr);
                 XmlAttributeCollection Attributs = xmlnode.Attributes;
-                string titi = Path.GetFileNameWithoutExtension(fichier);
+                string xsdname = Path.GetFileNameWithoutExtension(fichier);
                 string xsddirectoryfile = Path.GetDirectoryName(fichier);
-                XMLP.SetXmlValueProfData("CurrentXSDFilePath", xsddirectoryfile + "\\" + titi + "-New.xsd");
-                XMLP.SetXmlValueProfData("DefaultXSDFilePath", xsddirectoryfile + "\\" + titi + "-New.xsd");
+                XMLP.SetXmlValueProfData("CurrentXSDFilePath", xsddirectoryfile + "\\" + xsdname + "-New.xsd");
+                XMLP.SetXmlValueProfData("DefaultXSDFilePath", xsddirectoryfile + "\\" + xsdname + "-New.xsd");
                 string targetspace = Attributs["targetNamespace"].Value;
                 XMLP.SetXmlValueProfData("TargetNamespace", targetspace);
                 for (int i = 0; i < Attributs.Count; i++)
@@ -1875,7 +1875,6 @@ namespace CimSyntaxGen
                 }
             }
 
-            int GRAPH_EMBED_LABELS = 65536;
             short HORIDIR_LEFT_RIGHT = 4;
             int mw = 20;
             int mh = 20;
@@ -1954,7 +1953,6 @@ namespace CimSyntaxGen
             }
 
 
-            int GRAPH_EMBED_LABELS = 65536;
             short HORIDIR_LEFT_RIGHT = 4;
             int mw = 20;
             int mh = 20;
