@@ -456,9 +456,9 @@ namespace CimSyntaxGen
                                     case "versionIRI": // versionIRI, profilenamespace is replaced by shacl profile namespace
                                         string prevalue = a.Default;
                                         int posbarre = prevalue.LastIndexOf('/');
-                                        string quatr = prevalue.Substring(posbarre);
+                                        string lastsegment = prevalue.Substring(posbarre);
                                         string tri = prevalue.Substring(0, posbarre);
-                                        string valeur = tri + "/Constraints" + quatr;
+                                        string valeur = tri + "/Constraints" + lastsegment;
                                         att = generOntologyLine(nomstereo, atype, valeur, language);
                                         strheader += att; ;
 
@@ -508,7 +508,6 @@ namespace CimSyntaxGen
             string strheader = "";
             try
             {
-                string versiri = "";
                 Element ontology = null;
                 if (!package.Name.Contains("Profile"))
                 {
@@ -658,15 +657,15 @@ namespace CimSyntaxGen
             string prefix = xmlp.GetXmlValueProfData("Prefix"); // the prefix for the profile  
 
             string profilenamespace = xmlp.GetXmlValueProfData("ProfileNamespace");
-            string preny;
+            string packnamespace;
             if (Main.typerdfexport == "2019")
             {
-                preny = profilenamespace;
+                packnamespace = profilenamespace;
             }
             else
-                preny = namespaces[prefix];
+                packnamespace = namespaces[prefix];
             // Package Header
-            tw.WriteLine("\t <rdf:Description rdf:about=\"" + preny + p.Name + "\">");
+            tw.WriteLine("\t <rdf:Description rdf:about=\"" + packnamespace + p.Name + "\">");
 
             tw.WriteLine("\t<rdfs:label xml:lang=\"en\">" + p.Name + "</rdfs:label>");
             tw.WriteLine("\t<rdf:type rdf:resource=\"" + CD.NS_CIMS + "ClassCategory\"/>");
@@ -1096,7 +1095,7 @@ namespace CimSyntaxGen
             if ((id != 0) && (!datatypedone.Contains(attribute.ClassifierID)))
             {
                 traitclass(Main.Repo.GetElementByID(id), tw);
-                datatypedone.Add((long)id);
+                datatypedone.Add(id);
             }
             result = true;
             return result;
@@ -2526,7 +2525,7 @@ namespace CimSyntaxGen
             if ((id != 0) && (!datatypedone.Contains(attribute.ClassifierID)))
             {
                 traitclass(Main.Repo.GetElementByID(id), dictw);
-                datatypedone.Add((long)id);
+                datatypedone.Add(id);
             }
             result = true;
             return result;
@@ -3111,7 +3110,7 @@ namespace CimSyntaxGen
                 while ((elempackid != packid) && (elempackid != 0))
                 {
                     debug = repo.GetPackageByID((int)elempackid).Name;
-                    Package elpack = (Package)repo.GetPackageByID((int)elempackid);
+                    Package elpack = repo.GetPackageByID((int)elempackid);
                     elempackid = elpack.ParentID;
                 }
                 if (elempackid == packid)
