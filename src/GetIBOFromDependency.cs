@@ -18,14 +18,13 @@ namespace CimSyntaxGen
             repo = repository;
 
             ConstantDefinition Constantes = new ConstantDefinition();
-            aPackage = (Package)(repository).GetTreeSelectedPackage();
+            aPackage = repository.GetTreeSelectedPackage();
 
             reportlog = Main.reportlog;
             ManageIBOUtilitaires manageIBO = new ManageIBOUtilitaires(reportlog);
             List<Element> aListClass = new List<Element>();
 
             ManageIBOUtilitaires.getAllElements(aPackage, aListClass, Cimstereos);
-            ConstantDefinition consts = new ConstantDefinition();
 
 
             Dictionary<Int64, EA.Package> dicPackbyid = new Dictionary<Int64, EA.Package>();
@@ -50,7 +49,7 @@ namespace CimSyntaxGen
                                 bool ValueExist = false;
                                 foreach (EA.TaggedValue tv in elt.TaggedValues)
                                 {
-                                    if (tv.Name == consts.GetIBOTagValue())
+                                    if (tv.Name == Constantes.GetIBOTagValue())
                                     {
                                         tv.Value = ibo.ElementGUID;
                                         tv.Update();
@@ -61,7 +60,7 @@ namespace CimSyntaxGen
                                 }
                                 if (!ValueExist)
                                 {
-                                    EA.TaggedValue atag = (EA.TaggedValue)elt.TaggedValues.AddNew(consts.GetIBOTagValue(), ibo.ElementGUID);
+                                    EA.TaggedValue atag = (EA.TaggedValue)elt.TaggedValues.AddNew(Constantes.GetIBOTagValue(), ibo.ElementGUID);
                                     atag.Update();
                                     elt.TaggedValues.Refresh();
                                     elt.Update();

@@ -19,8 +19,7 @@ namespace CimSyntaxGen
             repo = repository;
 
             ConstantDefinition Constantes = new ConstantDefinition();
-            string ibotagvalue = Constantes.GetIBOTagValue();
-            aPackage = (Package)(repository).GetTreeSelectedPackage();
+            aPackage = repository.GetTreeSelectedPackage();
 
             reportlog = Main.reportlog;
             ManageIBOUtilitaires manageIBO = new ManageIBOUtilitaires(reportlog);
@@ -34,9 +33,8 @@ namespace CimSyntaxGen
 
 
             ManageIBOUtilitaires.getAllElementsByType(aPackage, aListClass,new List<string>() { "Class" });
-            ConstantDefinition consts = new ConstantDefinition();
-            if (!aListStereoNamespace.Contains(consts.GetPrimitiveStereotype()))
-                aListStereoNamespace.Add(consts.GetPrimitiveStereotype());
+            if (!aListStereoNamespace.Contains(Constantes.GetPrimitiveStereotype()))
+                aListStereoNamespace.Add(Constantes.GetPrimitiveStereotype());
             manageIBO.PrintIBOElements(repo, aPackage);
 
         }
