@@ -203,12 +203,6 @@ namespace CimSyntaxGen
 			this.notclassestereos = new List<string>(notpureclasses);
 			this.notpureclasses.AddRange(this.SubprofilesStereos);
 			
-			String texte2 = " List of stereotye to categorize subProfiles\r\n";
-			foreach (String t in this.SubprofilesStereos)
-			{
-				texte2 = texte2 + "     " + t + "\r\n";
-			}
-
 			this.dejatrouvee = new List<long>();
 			for (Int32 i = 0; i < this.SubprofilesStereos.Count; i++)
 			{
@@ -227,10 +221,10 @@ namespace CimSyntaxGen
 				}
 			}
 
-			List<Element> TempProfileclasses3 = new List<Element>();
-			TempProfileclasses3 = ProfileClasses.FindAll(HasNotClassStereotype);
+			List<Element> OtherProfileclasses = new List<Element>();
+			OtherProfileclasses = ProfileClasses.FindAll(HasNotClassStereotype);
 			List<Element> activeclasses = new List<Element>();
-			foreach (Element el in TempProfileclasses3)
+			foreach (Element el in OtherProfileclasses)
 			{
 				if (el.IsActive)
 				{
@@ -241,10 +235,10 @@ namespace CimSyntaxGen
 			}
 			foreach (Element ff in activeclasses)
 			{
-				TempProfileclasses3.Remove(ff);
+				OtherProfileclasses.Remove(ff);
 			}
 
-			TempProfileclasses3.Sort(RDFutilitaires.CompareElementsbyName);
+			OtherProfileclasses.Sort(RDFutilitaires.CompareElementsbyName);
 			docfile.WriteLine("<h3>Detailed " + pack.Name + "</h3>");
 
 			foreach (Element el in activeclasses)
@@ -252,7 +246,7 @@ namespace CimSyntaxGen
 				prodClass(el, true);
 			}
 
-			foreach (Element el in TempProfileclasses3)
+			foreach (Element el in OtherProfileclasses)
 			{
 				prodClass(el, false);
 			}
@@ -416,11 +410,6 @@ namespace CimSyntaxGen
 			this.notpureclasses.Add(this.CD.GetCompoundStereotype());
 			this.notclassestereos = new List<string>(notpureclasses);
 			this.notpureclasses.AddRange(this.SubprofilesStereos);
-			String texte2 = " List of stereotye to categorize subProfiles\r\n";
-			foreach (String t in this.SubprofilesStereos)
-			{
-				texte2 = texte2 + "     " + t + "\r\n";
-			}
 
 			this.dejatrouvee = new List<long>();
 			for (Int32 i = 0; i < this.SubprofilesStereos.Count; i++)
@@ -440,10 +429,10 @@ namespace CimSyntaxGen
 				}
 			}
 
-			List<Element> TempProfileclasses3 = new List<Element>();
-			TempProfileclasses3 = ProfileClasses.FindAll(HasNotClassStereotype);
+			List<Element> OtherProfileclasses = new List<Element>();
+			OtherProfileclasses = ProfileClasses.FindAll(HasNotClassStereotype);
 			List<Element> activeclasses = new List<Element>();
-			foreach (Element el in TempProfileclasses3)
+			foreach (Element el in OtherProfileclasses)
 			{
 				if (el.IsActive)
 				{
@@ -454,10 +443,10 @@ namespace CimSyntaxGen
 			}
 			foreach (Element ff in activeclasses)
 			{
-				TempProfileclasses3.Remove(ff);
+				OtherProfileclasses.Remove(ff);
 			}
 
-			TempProfileclasses3.Sort(RDFutilitaires.CompareElementsbyName);
+			OtherProfileclasses.Sort(RDFutilitaires.CompareElementsbyName);
 			docfile.WriteLine("<h1>Detailed " + lepackage.Name + "</h1>");
 
 			foreach (Element el in activeclasses)
@@ -465,7 +454,7 @@ namespace CimSyntaxGen
 				prodClass(el, true);
 			}
 
-			foreach (Element el in TempProfileclasses3)
+			foreach (Element el in OtherProfileclasses)
 			{
 				prodClass(el, false);
 			}
@@ -1977,7 +1966,6 @@ namespace CimSyntaxGen
 
 		public Boolean HasNotClassStereotype(Element elt)
         {
-			string nomtt = elt.Name;
 			Boolean sortie = true;
 			if (elt.StereotypeEx == "")
 			{
@@ -2062,7 +2050,6 @@ namespace CimSyntaxGen
 					con_to_elt = con.ClientEnd;
 				}
 				retour = con_to_elt.Cardinality;
-				String nom = con_to_elt.Role;
 			}
 			return retour;
 		}

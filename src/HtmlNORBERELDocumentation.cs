@@ -309,7 +309,6 @@ namespace CimSyntaxGen
       }
       // les images de la classes
       this.prodClassDiags(elt);
-      List<long> MothersClass = new List<long>();
       List<long> MothersStack = new List<long>();
       RDFutilitaires.GetMothersClass(elt.ElementID, MothersStack);
       bool inh=false;
@@ -595,7 +594,6 @@ namespace CimSyntaxGen
     private void prodAssoc(Element elt, Connector con , ref bool tablewriten , string isabstract)
     {
       CIMSchemaGenerator.ConexesID = 0;
-      string constype = con.Type;
       CIMSchemaGenerator.Connexion connexion = new CIMSchemaGenerator.Connexion(con);
       ConnectorEnd cone;
       Element oelt;
@@ -1177,8 +1175,6 @@ namespace CimSyntaxGen
     {
       string line = "<td>";
       ToDoc(line,isabstract);
-      bool isc = at.IsConst;
-      bool iss = at.IsStatic;
       string fixed1 = "";
       fixed1 = "DefaultValue=";
         if (at.IsConst || at.IsStatic)
@@ -1226,7 +1222,6 @@ namespace CimSyntaxGen
     /// <returns></returns>
     private string getTypeElt(Element el)
     {
-      string chadeb = el.Name + " || " + el.StereotypeEx;
       string typestr = "";
       if (el.StereotypeEx.Contains(this.CD.GetEnumStereotype()))
       {
@@ -1395,7 +1390,6 @@ namespace CimSyntaxGen
     /// <returns></returns>
     public bool HasNotClassStereotype(Element elt)
     {
-      string source = elt.Name;
       bool retour = true;
       if (elt.StereotypeEx == "")
       {
@@ -1539,7 +1533,6 @@ namespace CimSyntaxGen
           otherend = con.ClientEnd;
         }
         retour = otherend.Cardinality;
-        string rol = otherend.Role;
       }
       return retour;
     }
@@ -2098,7 +2091,6 @@ namespace CimSyntaxGen
       string schaine = ss;
       string erreur = "";
       List<int> kk = new List<int>();
-      List<int> mm = new List<int>();
       ArrayList bas = new ArrayList(); 
       ArrayList remp = new ArrayList() ;
       int nex = 0;
