@@ -208,7 +208,6 @@ namespace CimSyntaxGen
             Main.erreurs = 0;
             DicDocEltFromXSDlByName = new Dictionary<string, DocElement>();
             EA.Package modelpack = repos.GetTreeSelectedPackage();
-            string destinationdirectory = @directorypath;
             string erreur = "";
 
 
@@ -2383,10 +2382,6 @@ namespace CimSyntaxGen
         /// <param name="elt"></param>
         private void traitchoicecontent(string dansmember, DocElement elt)
         {
-            if (elt.name == "EndDevice")
-                {
-                string tmp = elt.name;
-               }
             try
             {
                 XmlDocument docmem = new XmlDocument();
@@ -3425,7 +3420,6 @@ namespace CimSyntaxGen
         {
             XmlDocument docmembers = new XmlDocument();
             docmembers.LoadXml(reader.ReadOuterXml());
-            XmlNode depart = docmembers.DocumentElement;
             try
             {
                 foreach (XmlNode child in docmembers.DocumentElement.ChildNodes)
