@@ -990,7 +990,6 @@ namespace CimSyntaxGen
                 bool eb = (profparameters.ListStereoNamespaceExport.Contains(stereotypetable[j]));
                 bool fb = ((cb | db) && (!(eb)));
 
-                bool b = ab | bb | fb;
                 if ((ab) | (bb) || (fb))
                 {
                     result = true;
