@@ -451,7 +451,6 @@ namespace CimSyntaxGen
 
                 string schema = xtreader.LocalName;
                 xtreader.ReadToFollowing("xs:element");
-                string tet = xtreader.Name;
 
                 schema = xtreader.LocalName;
                 EnvelopName = xtreader.GetAttribute("name");
@@ -464,7 +463,6 @@ namespace CimSyntaxGen
                     if ((xtreader.Name == "xs:complexType") || (xtreader.Name == "xs:simpleType"))
                     {
                         DocElement elt = new DocElement();
-                        tet = xtreader.Name;
                         schema = xtreader.LocalName;
                         string dansdiv = xtreader.ReadOuterXml();
                         elt = traitdiv(dansdiv, schema);
@@ -479,18 +477,10 @@ namespace CimSyntaxGen
                     try
                     {
                         reportTime(v.name);
-                        if (v.name.Contains("Work"))
-                        {
-                            tet = v.name;
-                        }
                         Element el = null;
                         if (Main.dicCIMElemByName.ContainsKey(ManageIBOUtilitaires.RemoveQual(v.name)))
                         {
                             el = Main.dicCIMElemByName[ManageIBOUtilitaires.RemoveQual(v.name)];
-                            if (el != null)
-                            {
-                                tet = Repo.GetPackageByID(el.PackageID).Name + "::" + el.Name;
-                            }
 
 
                         }
@@ -519,7 +509,6 @@ namespace CimSyntaxGen
                                         dicProfElemByName.Add(newel.Name, newel);
                                     if (!dicParentSonID.ContainsKey(el.ElementGUID))
                                     {
-                                        tet = "----" + Repo.GetPackageByID(el.PackageID).Name + "::" + el.Name;
                                         text = "--- entry dicParentSonID for " + newel.Name + " guid=" + el.ElementGUID +
                                             "eltid=" + newel.ElementID;
                                         dicParentSonID.Add(el.ElementGUID, newel.ElementID);
@@ -548,10 +537,6 @@ namespace CimSyntaxGen
                         }
                         if (dicProfElemByName.ContainsKey(v.name))
                         {
-                            if ((v.name == "EndDevice") || (v.name == "ACLineSegment"))
-                            {
-                                tet = v.type;
-                            }
                             son = dicProfElemByName[v.name];
                             parent = Main.dicCIMElemByGUID[ManageIBOUtilitaires.getParentGuid(son)];
                         }
@@ -1473,10 +1458,6 @@ namespace CimSyntaxGen
 
             string text = del.name;
             string erreur = "";
-            if (del.name == "Names")
-            {
-                erreur = "";
-            }
             Connector newconnector = null;
             erreur = " -----  crelink   --- ";
             erreur = "del name=" + del.name + " del.type=" + del.type;
@@ -1636,10 +1617,6 @@ namespace CimSyntaxGen
 
             string text = del.name;
             string erreur = "";
-            if (del.name == "ACLineSegment")
-            {
-                erreur = "";
-            }
             Connector newconnector = null;
             erreur = " -----  crelink   --- ";
             erreur = "demb name=" + demb.name + " demb.type=" + demb._type[0] + "," + demb._type[1];
