@@ -49,13 +49,11 @@ namespace CimSyntaxGen
             repository = repo;
             project = repo.GetProjectInterface();
             ProfPack = repo.GetTreeSelectedPackage();
-            Diagram dtemp = null;
             SelectedDiag = null;
             Object obtree = repo.GetTreeSelectedObject();
             if (repo.GetTreeSelectedItemType() == ObjectType.otDiagram)
             {
-                dtemp = (Diagram)obtree;
-                SelectedDiag = dtemp;
+                SelectedDiag = (Diagram)obtree;
             }
 
             XMLP  =  new XMLParser();
