@@ -2089,7 +2089,7 @@ namespace CimSyntaxGen
     private string modifrefs(string ss, string chaine)
     {
       string schaine = ss;
-      string erreur = "";
+      string lien = "";
       List<int> kk = new List<int>();
       ArrayList bas = new ArrayList(); 
       ArrayList remp = new ArrayList() ;
@@ -2108,16 +2108,16 @@ namespace CimSyntaxGen
       foreach (int ss1 in kk)
       {
         int bb = ss.IndexOf("</a>", ss1);
-        erreur = ss.Substring(ss1, bb + 4 - ss1);
-        int uu = erreur.IndexOf("<u>");
+        lien = ss.Substring(ss1, bb + 4 - ss1);
+        int posu = lien.IndexOf("<u>");
         string valeurlien = "";
-        if (uu >= 0)
+        if (posu >= 0)
         {
-          int uv = erreur.IndexOf("</u>");
-          valeurlien =erreur.Substring(uu+3,uv-uu-3);
+          int posfinu = lien.IndexOf("</u>");
+          valeurlien =lien.Substring(posu+3,posfinu-posu-3);
         }
         else continue;
-        string baspassage = erreur.Substring(0, uu);
+        string baspassage = lien.Substring(0, posu);
         string remplace = "<a href=\"" + valeurlien + "\"><font color=\"#0000ff\">";
         bas.Add(baspassage);
         remp.Add(remplace);
